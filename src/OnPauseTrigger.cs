@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Abstract class for pausing
+/// </summary>
+public abstract class OnPauseTrigger : MonoBehaviour {
+    /// <summary>
+    /// Listener that is registered in the editor
+    /// </summary>
+    /// <param name="e"></param>
+    protected virtual void OnPause(CEvent e) {
+         
+    }
+}

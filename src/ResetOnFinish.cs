@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ResetOnFinish : MonoBehaviour {
+
+    void OnFinish()
+    {
+        // Needs a TouchInput on the same object.
+        GetComponent<TouchInput>().Reset();
+    }
+}
