@@ -23,6 +23,12 @@ public class CheckPointProcessor : MonoBehaviour
 	{
 	}
 
+	void Start()
+	{
+		tCollider = GetComponent<TrackCollider>();
+		OnReset();
+	}
+
 	void OnReset()
 	{
 		current = -1;

@@ -58,6 +58,12 @@ public class CustomizeManager : MonoBehaviour
     private Tween pr;
     private int lastOption = 0;
 
+    void Awake()
+    {
+        customizer = new VehicleCustomizer();
+        tables.Init();
+    }
+
     /// <summary>
     /// Runs after a completed repair ad; clears the repair flag, re-enables the next button and
     /// stops the red pulse started when the vehicle was found destroyed.

@@ -9,6 +9,12 @@ public class DangerBlink : MonoBehaviour
     private float direction = 1.0f;
 
     private static bool check = false;
+
+    void Awake()
+    {
+        image = GetComponent<Image>();
+    }
+
     void OnPlaneOut(CEvent e)
     {
         string h = e.data.ToString();

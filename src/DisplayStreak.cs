@@ -18,6 +18,15 @@ public class DisplayStreak : MonoBehaviour {
 	
 	bool FirstPost = true;
 
+	void Awake()
+	{
+		p = (IScoreProcessor)GameObject.FindGameObjectWithTag("Logic").GetComponent(typeof(IScoreProcessor));
+		t = GetComponent<Text>();
+		t2 = Prefix.GetComponent<Text>();
+		pos = transform.localPosition;
+		pos2 = Prefix.transform.localPosition;
+	}
+
 	void OnReset()
 	{
 		if(FirstPost)

@@ -10,6 +10,10 @@ public class LapCounter : MonoBehaviour {
     private int currentLap = 1;
     private Text textUI;
 
+    void Awake() {
+        textUI = GetComponent<Text>();
+    }
+
     /// <summary>
     /// The total lap count is stored as text; later changes only swap the current lap, e.g. "Lap
     /// 2/3".

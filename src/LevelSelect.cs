@@ -28,6 +28,7 @@ public class LevelSelect : MonoBehaviour {
         CheckLock();
         UpdateControls();
         SetupBG();
+        UpdatePosition();
     }
 
     void UpdatePosition() {

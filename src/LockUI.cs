@@ -5,6 +5,10 @@ public class LockUI : MonoBehaviour {
     private CanvasGroup c;
     private Button b;
 
+    void Awake() {
+        c = GetComponent<CanvasGroup>();
+    }
+
     /// <summary>
     /// True makes the group clickable and lets it block raycasts; false does neither.
     /// </summary>

@@ -16,6 +16,10 @@ public class MessageQueue : MonoBehaviour {
     public Message MessagePopUp;
     private MessageContent currentIM;
 
+    void Awake() {
+        Instance = this;
+    }
+
     void OnMessageClosed() {
         // Closes that arrive outside a ShowAll run are ignored.
         if(isShowing) {

@@ -4,6 +4,10 @@ using UnityEngine;
 /// Abstract class for pausing
 /// </summary>
 public abstract class OnPauseTrigger : MonoBehaviour {
+    protected virtual void Start() {
+
+    }
+
     /// <summary>
     /// Listener that is registered in the editor
     /// </summary>

@@ -7,6 +7,10 @@ public class PenaltyCounter : MonoBehaviour {
     private Text t;
     private int count;
 
+    void Awake() {
+        t = GetComponent<Text>();
+    }
+
     void OnPenalty() {
         transform.DOShakeScale(1f, 1f, 10, 90f);
         GetComponent<RectTransform>().localScale = Vector3.one;

@@ -5,11 +5,15 @@ using UnityEngine;
 /// </summary>
 public class PenaltyProcessor : MonoBehaviour {
     private Timer t;
+
+    void Awake() {
+        t = GetComponent<Timer>();
+    }
+
     /// <summary>
     /// Adds a two-second time penalty per pilon hit.
     /// </summary>
     private void OnPilonHit() {
-        // t is never assigned here, so it must be set before this runs or it throws.
         t.CurrentTime += 2;
     }
 }

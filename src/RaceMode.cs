@@ -7,6 +7,12 @@ public class RaceMode : MonoBehaviour
     public int CurrentLap;
 
 
+    void Start()
+    {
+        single = GlobalGameManager.mode == RaceModes.SingleLap;
+        OnValidate();
+    }
+
     void OnReset()
     {
         CurrentLap = 0;

@@ -14,6 +14,16 @@ public class RaceTrackProcessor : MonoBehaviour
     CurvySpline currentSpline;
     float LastTF;
 
+    void Start()
+    {
+        Transform s = GameObject.Find("Segments").transform;
+        Segments = new GameObject[s.childCount];
+        for (int i = 0; i < s.childCount; i++)
+            Segments[i] = s.GetChild(i).gameObject;
+        target = GameObject.FindGameObjectWithTag("Player").transform;
+        NextSegment();
+    }
+
     void OnFinish()
     {
         finished = true;

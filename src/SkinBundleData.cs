@@ -7,6 +7,12 @@ using System.Xml.Serialization;
 [Serializable]
 public class SkinBundleData
 {
+    public enum PathType
+    {
+        Relative,
+        Complete
+    }
+
     public string BundleName;
     public string ResourcePath;
     public string RelativeResourcePath;

@@ -7,6 +7,7 @@ public class SoundController : OnPauseTrigger
     // Use this for initialization
     protected override void Start()
     {
+        audioSource = GetComponent<AudioSource>();
     }
 
     void OnMusicUnMute()

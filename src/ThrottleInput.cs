@@ -28,6 +28,15 @@ public class ThrottleInput : MonoBehaviour
     public float MaxCamTrottleDistance = 17f;
     public float MinCamTrottleDistance = 10f;
 
+    void Start()
+    {
+        planeConfig = GameObject.FindGameObjectWithTag("Player").GetComponent<PlaneConfig>();
+        playerInput = GetComponent<PlayerInput>();
+        spline = GameObject.FindGameObjectWithTag("SplineFollow").GetComponent<FluffyUnderware.Curvy.Controllers.SplineController>();
+        trackCollider = GetComponent<TrackCollider>();
+        cam = Camera.main.GetComponent<Follow>();
+    }
+
     void OnThrottleUnLock(){ LockThrottle = false; }
     void OnThrottleLock() { LockThrottle = true; }
 

@@ -12,6 +12,11 @@ public class Timer : MonoBehaviour
 
     bool paused = false;
 
+    void Start()
+    {
+        paused = !RunOnStart;
+    }
+
     public void Stop()
     {
         Reset();

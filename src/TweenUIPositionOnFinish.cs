@@ -12,6 +12,14 @@ public class TweenUIPositionOnFinish : MonoBehaviour {
 	RectTransform Rect;
 	Tween tweener;
 
+	void Awake()
+	{
+		Rect = GetComponent<RectTransform>();
+
+		if(AutoSetStartingPosition)
+			From = Rect.localPosition;
+	}
+
 	void OnFinish()
 	{
 		// Stop a running slide first so two tweens never write localPosition at once.

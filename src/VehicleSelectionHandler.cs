@@ -49,6 +49,25 @@ public class VehicleSelectionHandler : MonoBehaviour
 
     public float Scalar = 1.0f;
 
+    void Start()
+    {
+        CheckUnlockData();
+        originalTransform = new Vector3[Vehicles.Length];
+        SetupTransforms();
+        currentVehicle = Vehicles[current];
+        SetupVehicleLayout();
+        UpdateMeta();
+        UpdateUIStats();
+        CheckLocked();
+        UpdateControls();
+        Forward();
+        CheckHealth();
+        ForwardVehicleChange();
+        RewardTutorial();
+        ShowFuelWarning();
+        MessageQueue.Instance.ShowAll();
+    }
+
     private void ShowFuelWarning()
     {
 

@@ -132,6 +132,11 @@ public class PageControl : UnityEngine.MonoBehaviour
 	public TutPage currentPage;
 	UnityEngine.Transform t;
 	public UnityEngine.GameObject Triggers;
+	void Awake()
+	{
+		t = currentPage.transform.parent;
+		pageCount = t.childCount;
+	}
 	void OnPageDone()
 	{
 		currentPage.Done();

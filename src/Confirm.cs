@@ -1,0 +1,4 @@
+/// <summary>
+/// A confirm dialogue's answer handler.
+/// </summary>
+public delegate void Confirm();

@@ -1,0 +1,7 @@
+/// <summary>
+/// The player's sex kept in the profile.
+/// </summary>
+public enum Gender
+{
+    UNKNOWN
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Counts the gates passed.
+/// </summary>
+public interface IGoalCounter
+{
+    int GetCount();
+}

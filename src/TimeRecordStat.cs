@@ -1,0 +1,9 @@
+/// <summary>
+/// How a new time compares with a recorded one.
+/// </summary>
+public enum TimeRecordStat
+{
+    FASTER,
+    SLOWER,
+    TIED
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The kind of vehicle a SkinnableVehicle is.
+/// </summary>
+public enum VehicleCategory
+{
+    AirCraft
+}

@@ -1,0 +1,95 @@
+// Stand-in of the Unity engine: AnimationCurve and Keyframe (a curve through keys, Hermite between them).
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Keyframe
+    {
+        public float time;
+        public float value;
+        public float inTangent;
+        public float outTangent;
+
+        public Keyframe(float time, float value)
+        {
+            this.time = time;
+            this.value = value;
+            inTangent = 0f;
+            outTangent = 0f;
+        }
+
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time;
+            this.value = value;
+            this.inTangent = inTangent;
+            this.outTangent = outTangent;
+        }
+    }
+
+    [Serializable]
+    public class AnimationCurve
+    {
+        [SerializeField]
+        private Keyframe[] m_Keys;
+
+        public AnimationCurve()
+        {
+            m_Keys = new Keyframe[0];
+        }
+
+        public AnimationCurve(params Keyframe[] keys)
+        {
+            m_Keys = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone();
+            Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
+        }
+
+        /// <summary>
+        /// The curve's value at time: 0 without keys; the first or last key's value outside the keys' range;
+        /// between two keys the cubic Hermite of their values and tangents (out of the left key, in of the right).
+        /// An infinite tangent makes a step that holds the left key's value.
+        /// </summary>
+        public float Evaluate(float time)
+        {
+            if (m_Keys == null || m_Keys.Length == 0)
+            {
+                return 0f;
+            }
+            Keyframe first = m_Keys[0];
+            Keyframe last = m_Keys[m_Keys.Length - 1];
+            if (time <= first.time)
+            {
+                return first.value;
+            }
+            if (time >= last.time)
+            {
+                return last.value;
+            }
+            int i = 1;
+            while (m_Keys[i].time < time)
+            {
+                i++;
+            }
+            Keyframe k0 = m_Keys[i - 1];
+            Keyframe k1 = m_Keys[i];
+            float dt = k1.time - k0.time;
+            if (dt <= 0f)
+            {
+                return k1.value;
+            }
+            if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent))
+            {
+                return k0.value;
+            }
+            float s = (time - k0.time) / dt;
+            float s2 = s * s;
+            float s3 = s2 * s;
+            float h00 = 2f * s3 - 3f * s2 + 1f;
+            float h10 = s3 - 2f * s2 + s;
+            float h01 = -2f * s3 + 3f * s2;
+            float h11 = s3 - s2;
+            return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
+        }
+    }
+}
