@@ -16,6 +16,7 @@ public class MuteSound : UnityEngine.MonoBehaviour
 	}
 	public void Mute()
 	{
+		IsMuted = !IsMuted;
 		if (IsMuted)
 			Dispatcher.The.dispatchEvent("mute_sound");
 		else
