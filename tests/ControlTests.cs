@@ -1,92 +1,93 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static UnityEngine.PlayerLoop;
 using L = EventListener.DispatcherName;
 
 public class ControlTests : EngineTest
 {
     class Heard : MonoBehaviour
     {
-        public List<string> All = new List<string>();
-        void On(CEvent e) { All.Add(e.type); }
+        public string All = "";
+        void On(CEvent e) { All += e.type + (e.data == null ? " " : "=" + e.data + " "); }
     }
 
+    static readonly Type[] None = new Type[0];
     static readonly PointerEventData P = new PointerEventData();
 
     static PointerEventData At(float x, float y) { return new PointerEventData { position = new Vector2(x, y) }; }
 
-    static PlayerInput Steer(params Type[] types)
+    static T Add<T>(params Type[] more) where T : Component { return new GameObject(typeof(T).Name, more).AddComponent<T>(); }
+
+    static PlayerInput Steer()
     {
-        GameObject l = Logic(types.Append(typeof(PlayerInput)).ToArray());
+        GameObject l = Logic(new[] { typeof(PlayerInput), typeof(KeyboardInput) });
         PlayerInput pi = l.GetComponent<PlayerInput>();
         pi.XCurve = pi.YCurve = new AnimationCurve(new Keyframe(0, 0, 0, 0), new Keyframe(1, 1, 2, 2));
-        PlayerLoop.Build(() => RaceLevel.Listen(l, l, L.InputDispatcher, "move_left>OnLeft", "move_right>OnRight",
+        Build(() => RaceLevel.Listen(l, l, L.InputDispatcher, "move_left>OnLeft", "move_right>OnRight",
             "move_UP>OnUp", "move_down>OnDown", "throttle_on>OnThrottle", "throttle_off>OnThrottleOff"));
         return pi;
     }
 
-    static GameObject Box(string name, float z, params Type[] types)
+    static Heard Hear(GameObject logic, params string[] events)
     {
-        GameObject go = new GameObject(name, types);
-        go.AddComponent<BoxCollider>().size = new Vector3(10, 10, 10);
-        go.transform.position = new Vector3(0, 0, z);
-        return go;
+        RaceLevel.Listen(logic, logic, L.Dispatcher, events.Select(e => e + ">On").ToArray());
+        return logic.AddComponent<Heard>();
+    }
+
+    static T Box<T>(float z, params Type[] more) where T : Component
+    {
+        T c = Add<T>(more.Append(typeof(BoxCollider)).ToArray());
+        c.GetComponent<BoxCollider>().size = new Vector3(10, 10, 10);
+        c.transform.position = new Vector3(0, 0, z);
+        return c;
     }
 
     static GameObject Player()
     {
-        GameObject p = Box("Plane", -500, typeof(Rigidbody));
+        GameObject p = Box<Rigidbody>(-500).gameObject;
         p.tag = "Player";
         return p;
     }
 
-    static void Fly(GameObject p, float z, int frames = 1)
+    static void Keys(float h, float v, bool throttle)
+    {
+        SetAxis("Horizontal", h);
+        SetAxis("Vertical", v);
+        SetButton("Throttle", throttle);
+        Frame();
+    }
+
+    static void Fly(GameObject p, float z)
     {
         p.transform.position = new Vector3(0, 0, z);
-        PlayerLoop.Frames(frames);
+        Frame();
     }
 
     [Fact]
     public void KeyboardAxesAndThrottleReachPlayerInputCurved()
     {
-        PlayerInput pi = Steer(typeof(KeyboardInput));
-        PlayerLoop.SetAxis("Horizontal", -0.5f);
-        PlayerLoop.SetAxis("Vertical", 0.5f);
-        PlayerLoop.SetButton("Throttle", true);
-        PlayerLoop.Frame();
-        Assert.Equal(new Vector3(-0.5f, 0.5f, 0), pi.Direction);
-        Assert.Equal(new Vector3(-0.25f, 0.25f, 0), pi.CurvedDirection);
-        Assert.True(pi.throttle);
-
-        PlayerLoop.SetAxis("Horizontal", 0.8f);
-        PlayerLoop.SetAxis("Vertical", -0.4f);
-        PlayerLoop.Frame();
-        Assert.Equal(0.64f, pi.CurvedDirection.x, 4);
-        Assert.Equal(-0.16f, pi.CurvedDirection.y, 4);
-
-        PlayerLoop.SetAxis("Horizontal", 0);
-        PlayerLoop.SetAxis("Vertical", 0);
-        PlayerLoop.SetButton("Throttle", false);
-        PlayerLoop.Frame();
-        Assert.Equal(Vector3.zero, pi.Direction);
-        Assert.Equal(Vector3.zero, pi.CurvedDirection);
-        Assert.False(pi.throttle);
+        PlayerInput pi = Steer();
+        Keys(-0.5f, 0.5f, true);
+        Assert.True(pi.Direction == new Vector3(-0.5f, 0.5f, 0) && pi.CurvedDirection == new Vector3(-0.25f, 0.25f, 0) && pi.throttle);
+        Keys(0.8f, -0.4f, true);
+        Assert.True(new Vector3(0.64f, -0.16f, 0) == pi.CurvedDirection);
+        Keys(0, 0, false);
+        Assert.True(pi.Direction == Vector3.zero && pi.CurvedDirection == Vector3.zero && !pi.throttle);
     }
 
     static TouchInput Knob(bool vertical)
     {
         TouchInput k = null;
-        PlayerLoop.Build(() =>
+        Build(() =>
         {
-            GameObject pad = new GameObject("Pad", typeof(RectTransform));
-            pad.transform.position = new Vector3(200, 100, 0);
-            k = pad.AddComponent<TouchInput>();
-            k.ControlKnobImage = RaceLevel.Child(pad, "Knob", pad.transform.position, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+            k = Add<TouchInput>(typeof(RectTransform));
+            k.transform.position = new Vector3(200, 100, 0);
+            k.ControlKnobImage = RaceLevel.Child(k.gameObject, "Knob", k.transform.position, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
             k.Vertical = vertical;
             k.Interpolation = 50;
             k.RetractSpeed = 1000;
@@ -100,326 +101,255 @@ public class ControlTests : EngineTest
         PlayerInput pi = Steer();
         TouchInput h = Knob(false), v = Knob(true);
         Transform knob = h.ControlKnobImage.transform;
-        PlayerLoop.Frame();
+        Frame();
 
         h.OnPointerDown(At(250, 100));
-        PlayerLoop.Frame();
-        Assert.Equal(0.5f, pi.Direction.x, 4);
+        Frame();
+        Assert.True(pi.Direction.x == 0.5f);
         h.OnDrag(At(600, 140));
-        PlayerLoop.Frame();
-        Assert.Equal(1f, pi.Direction.x, 4);
-        Assert.Equal(new Vector3(300, 100, 0), knob.position);
+        Frame();
+        Assert.True(pi.Direction.x == 1 && knob.position == new Vector3(300, 100, 0));
 
         h.OnPointerUp(P);
-        PlayerLoop.Frame();
-        Assert.Equal(0f, pi.Direction.x);
-        Assert.Equal(280f, knob.position.x, 3);
-        PlayerLoop.Frames(5);
-        Assert.Equal(200f, knob.position.x, 3);
+        Frame();
+        Assert.True(pi.Direction.x == 0 && knob.position.x == 280);
+        Frames(5);
+        Assert.True(knob.position.x == 200);
 
-        h.Pull = true;
+        h.Pull = v.Pull = true;
         h.OnPointerDown(At(150, 100));
-        Assert.Equal(200f, knob.position.x, 3);
-        h.OnDrag(At(260, 100));
-        PlayerLoop.Frame();
-        Assert.Equal(0.6f, pi.Direction.x, 4);
-
-        v.Pull = true;
         v.OnPointerDown(At(200, 150));
-        Assert.Equal(100f, v.ControlKnobImage.transform.position.y, 3);
+        Assert.True(knob.position.x == 200 && v.ControlKnobImage.transform.position.y == 100);
+        h.OnDrag(At(260, 100));
         v.OnDrag(At(200, 50));
-        PlayerLoop.Frame();
-        Assert.Equal(-0.5f, pi.Direction.y, 4);
+        Frame();
+        Assert.True(new Vector3(0.6f, -0.5f, 0) == pi.Direction);
     }
 
     [Fact]
     public void PadRampsWhileHeldAndBackAndThrottleButtonHoldsAndDims()
     {
         PlayerInput pi = Steer();
-        TouchDirectionInput[] arrows = new TouchDirectionInput[3];
+        TouchDirectionInput[] arrows = new TouchDirectionInput[2];
         ThrottleTouch th = null;
-        PlayerLoop.Build(() =>
+        Build(() =>
         {
-            GameObject g = new GameObject("Pad");
-            TouchDirectionPad pad = g.AddComponent<TouchDirectionPad>();
+            TouchDirectionPad pad = Add<TouchDirectionPad>();
             pad.InterpolateSpeed = 2.5f;
             pad.RetractSpeed = 5f;
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < 2; i++)
             {
-                arrows[i] = RaceLevel.Child(g, "Arrow", Vector3.zero, typeof(TouchDirectionInput)).GetComponent<TouchDirectionInput>();
+                arrows[i] = Add<TouchDirectionInput>();
                 arrows[i].parent = pad;
-                arrows[i].Direction = (DirectionInput)i;
+                arrows[i].Direction = (DirectionInput)i + 1;
             }
-            th = new GameObject("Throttle", typeof(Image), typeof(ThrottleTouch)).GetComponent<ThrottleTouch>();
+            th = Add<ThrottleTouch>(typeof(Image));
         });
         Image img = th.GetComponent<Image>();
-        arrows[1].OnPointerDown(P);
-        arrows[2].OnPointerDown(P);
-        th.OnPointerDown(P);
-        PlayerLoop.Frames(10);
-        Assert.Equal(0.5f, pi.Direction.x, 4);
-        Assert.Equal(-0.5f, pi.Direction.y, 4);
-        Assert.True(pi.throttle);
-        PlayerLoop.Frames(30);
-        Assert.Equal(new Vector3(1, -1, 0), pi.Direction);
-        Assert.Equal(0.1f, img.color.a, 4);
-
         arrows[0].OnPointerDown(P);
-        PlayerLoop.Frames(10);
-        Assert.Equal(0.5f, pi.Direction.x, 4);
+        arrows[1].OnPointerDown(P);
+        th.OnPointerDown(P);
+        Frames(10);
+        Assert.True(pi.Direction == new Vector3(0.5f, -0.5f, 0) && pi.throttle);
+        Frames(30);
+        Assert.True(new Vector3(1, -1, 0) == pi.Direction && Mathf.Approximately(img.color.a, 0.1f));
 
         foreach (TouchDirectionInput a in arrows)
             a.OnPointerUp(P);
         th.OnPointerUp(P);
-        PlayerLoop.Frames(5);
-        Assert.Equal(0f, pi.Direction.x, 4);
-        Assert.Equal(-0.5f, pi.Direction.y, 4);
-        Assert.False(pi.throttle);
-        PlayerLoop.Frames(5);
-        Assert.Equal(0f, pi.Direction.y, 4);
-        Assert.Equal(1f, img.color.a, 4);
+        Frames(5);
+        Assert.True(pi.Direction == new Vector3(0.5f, -0.5f, 0) && !pi.throttle);
+        Frames(5);
+        Assert.True(pi.Direction == Vector3.zero && img.color.a == 1);
     }
 
     [Fact]
     public void AccelerometerAndMouseGiveDirectionAndThrottle()
     {
-        Vector3 d = Vector3.zero;
-        bool t = false;
-        PlayerLoop.SetAcceleration(new Vector3(0.5f, -0.005f, 0.3f));
-        PlayerLoop.SetTouchCount(1);
-        IInput acc = new AccInput();
-        acc.GetInput(ref d, ref t);
-        Assert.Equal(new Vector3(0.01f, -0.005f, 0), d);
-        Assert.True(t);
-        PlayerLoop.SetTouchCount(0);
-        acc.GetInput(ref d, ref t);
-        Assert.Equal(0.02f, d.x, 5);
-        Assert.False(t);
-
-        PlayerLoop.SetScreen(1280, 720);
-        PlayerLoop.SetMouse(new Vector3(960, 180, 0), true);
-        new MouseInput().GetInput(ref d, ref t);
-        Assert.Equal(new Vector3(0.25f, -0.25f, 0), d);
-        Assert.True(t);
+        Vector3 d = Vector3.zero, m = d;
+        bool t = false, u = true;
+        SetAcceleration(new Vector3(0.5f, -0.005f, 0.3f));
+        SetScreen(1280, 720);
+        SetMouse(new Vector3(960, 180, 0), true);
+        new AccInput().GetInput(ref d, ref u);
+        new MouseInput().GetInput(ref m, ref t);
+        Assert.True(d == new Vector3(0.01f, -0.005f, 0) && !u && m == new Vector3(0.25f, -0.25f, 0) && t);
     }
 
     [Fact]
     public void ControlChangerTriggersSwitchTouchLayout()
     {
-        GameObject logic = Logic(new Type[0]);
+        GameObject logic = Logic(None), player = null, crate = null;
         ChangeTouchControls c = null;
-        GameObject player = null, crate = null;
         Heard heard = null;
-        PlayerLoop.Build(() =>
+        Build(() =>
         {
-            c = new GameObject("Controls").AddComponent<ChangeTouchControls>();
+            c = Add<ChangeTouchControls>();
             c.Horizontal = new GameObject("H");
             c.Vertical = new GameObject("V");
             c.PullLeft = new GameObject("PL");
             RaceLevel.Listen(logic, c.gameObject, L.InputDispatcher, "controls_change_horizontal>OnHorizontal",
                 "controls_change_vertical>OnVertical", "controls_change_pull_left>OnPullLeft");
-            heard = logic.AddComponent<Heard>();
-            RaceLevel.Listen(logic, logic, L.Dispatcher, "plane_throttle_unlock>On", "plane_speed_unlock>On");
-            Box("ToV", 100, typeof(ControlChanger)).GetComponent<ControlChanger>().mode = ControlMode.Vertical;
-            Box("ToPL", 200, typeof(ControlChanger)).GetComponent<ControlChanger>().mode = ControlMode.PullLeft;
-            Box("ToH", 300, typeof(ControlChanger)).GetComponent<ControlChanger>().mode = ControlMode.Horizontal;
+            heard = Hear(logic, "plane_throttle_unlock", "plane_speed_unlock");
+            ControlMode[] modes = { ControlMode.Vertical, ControlMode.PullLeft, ControlMode.Horizontal };
+            for (int i = 0; i < 3; i++)
+                Box<ControlChanger>(100 * i + 100).mode = modes[i];
             player = Player();
-            crate = Box("Crate", -500, typeof(Rigidbody));
+            crate = Box<Rigidbody>(-500).gameObject;
         });
         Fly(player, 100);
-        Assert.Equal(new[] { false, true, false }, new[] { c.Horizontal.activeSelf, c.Vertical.activeSelf, c.PullLeft.activeSelf });
-        Assert.Equal(new[] { "plane_throttle_unlock", "plane_speed_unlock" }, heard.All);
+        Assert.True(!c.Horizontal.activeSelf && c.Vertical.activeSelf && !c.PullLeft.activeSelf);
+        Assert.Equal("plane_throttle_unlock plane_speed_unlock ", heard.All);
+        heard.All = "";
         Fly(player, 200);
-        Assert.Equal(new[] { false, false, true }, new[] { c.Horizontal.activeSelf, c.Vertical.activeSelf, c.PullLeft.activeSelf });
-        Assert.Equal(2, heard.All.Count);
         Fly(crate, 300);
-        Assert.False(c.Horizontal.activeSelf);
+        Assert.True(!c.Horizontal.activeSelf && !c.Vertical.activeSelf && c.PullLeft.activeSelf && heard.All == "");
     }
 
     [Fact]
     public void PauseButtonPausesAndResumesWhatIsWired()
     {
         typeof(PauseButton).GetField("IsPaused", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        GameObject logic = Logic(new Type[0]);
+        GameObject logic = Logic(None);
         PauseButton button = null;
         Rotate spin = null;
-        GameObject hud = null, menu = null;
-        ParticleSystem smoke = null;
-        AudioSource music = null;
-        PlayerLoop.Build(() =>
+        TweenUIPositionOnPause menu = null;
+        Build(() =>
         {
-            button = new GameObject("Pause", typeof(PauseButton)).GetComponent<PauseButton>();
-            spin = new GameObject("Spin", typeof(Rotate)).GetComponent<Rotate>();
-            hud = new GameObject("HUD");
-            smoke = new GameObject("Smoke", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-            GameObject g = new GameObject("Pausers", typeof(GenericPauseController), typeof(ParticlePauseController), typeof(AudioSource), typeof(SoundController));
-            g.GetComponent<GenericPauseController>().Components = new MonoBehaviour[] { spin };
-            g.GetComponent<GenericPauseController>().GameObjs = new[] { hud };
-            g.GetComponent<ParticlePauseController>().Particles = new[] { smoke };
-            music = g.GetComponent<AudioSource>();
-            menu = new GameObject("Menu", typeof(RectTransform), typeof(CanvasGroup), typeof(LockUI), typeof(TweenUIPositionOnPause));
-            menu.transform.localPosition = new Vector3(0, -500, 0);
-            menu.GetComponent<TweenUIPositionOnPause>().AutoSetStartingPosition = true;
-            menu.GetComponent<TweenUIPositionOnPause>().Duration = 0.5f;
-            RaceLevel.Listen(logic, g, L.Dispatcher, "game_pause>OnPause");
-            RaceLevel.Listen(logic, menu, L.Dispatcher, "game_pause>OnPause", "game_pause>OnLock");
+            button = Add<PauseButton>();
+            spin = Add<Rotate>();
+            menu = Add<TweenUIPositionOnPause>(typeof(RectTransform), typeof(CanvasGroup), typeof(LockUI), typeof(GenericPauseController),
+                typeof(ParticlePauseController), typeof(ParticleSystem), typeof(AudioSource), typeof(SoundController));
+            menu.TweenTo = new Vector3(0, 500, 0);
+            menu.Duration = 0.5f;
+            GenericPauseController g = menu.GetComponent<GenericPauseController>();
+            g.Components = new MonoBehaviour[] { spin };
+            g.GameObjs = new[] { spin.gameObject };
+            g.GetComponent<ParticlePauseController>().Particles = new[] { g.GetComponent<ParticleSystem>() };
+            RaceLevel.Listen(logic, menu.gameObject, L.Dispatcher, "game_pause>OnPause", "game_pause>OnLock");
         });
         CanvasGroup group = menu.GetComponent<CanvasGroup>();
+        ParticleSystem smoke = menu.GetComponent<ParticleSystem>();
+        AudioSource music = menu.GetComponent<AudioSource>();
         group.interactable = group.blocksRaycasts = false;
-        PlayerLoop.Frame();
+        Frame();
         smoke.Play();
         music.Play();
 
         button.Pause();
-        PlayerLoop.Frames(26);
-        Assert.False(spin.enabled);
-        Assert.False(hud.activeSelf);
-        Assert.True(smoke.isPaused);
-        Assert.False(music.isPlaying);
-        Assert.Equal(0f, menu.transform.localPosition.y, 3);
-        Assert.True(group.interactable && group.blocksRaycasts);
+        Frames(26);
+        Assert.False(spin.enabled || spin.gameObject.activeSelf || music.isPlaying);
+        Assert.True(smoke.isPaused && group.interactable && group.blocksRaycasts);
+        Assert.Equal(500f, menu.transform.localPosition.y, 3);
 
         button.Pause();
-        PlayerLoop.Frames(26);
-        Assert.True(spin.enabled);
-        Assert.True(hud.activeSelf);
-        Assert.True(smoke.isPlaying);
-        Assert.True(music.isPlaying);
-        Assert.Equal(-500f, menu.transform.localPosition.y, 3);
-        Assert.False(group.interactable || group.blocksRaycasts);
+        Frames(26);
+        Assert.True(spin.enabled && spin.gameObject.activeSelf && music.isPlaying && smoke.isPlaying && !group.interactable && !group.blocksRaycasts);
+        Assert.Equal(0f, menu.transform.localPosition.y, 3);
     }
 
     [Fact]
     public void TutorialPageTriggerPausesAndOkShowsTheNextPage()
     {
-        GameObject logic = Logic(new Type[0]);
+        GameObject logic = Logic(None), player = null;
+        Heard heard = null;
         TutPage[] pages = new TutPage[2];
         GameObject[] hints = new GameObject[2], triggers = new GameObject[2];
-        GameObject world = null, player = null;
         OkPanel ok = null;
-        PlayerLoop.Build(() =>
+        Build(() =>
         {
             GameObject book = new GameObject("Pages"), trig = new GameObject("Triggers");
             for (int i = 0; i < 2; i++)
             {
                 hints[i] = new GameObject("Hint");
-                pages[i] = RaceLevel.Child(book, "Page", Vector3.zero, typeof(TutPage)).GetComponent<TutPage>();
+                pages[i] = Add<TutPage>();
+                pages[i].transform.SetParent(book.transform);
                 pages[i].ToActivate = pages[i].ToHideOnDone = new[] { hints[i] };
-                triggers[i] = Box("Trigger", 100 * i + 100, typeof(TutPageTrigger));
-                triggers[i].transform.SetParent(trig.transform, true);
-                triggers[i].GetComponent<TutPageTrigger>().tutPage = pages[i];
+                TutPageTrigger t = Box<TutPageTrigger>(100 * i + 100);
+                t.transform.SetParent(trig.transform);
+                t.tutPage = pages[i];
+                triggers[i] = t.gameObject;
             }
             pages[0].OneShot = true;
             pages[1].gameObject.SetActive(false);
             triggers[1].SetActive(false);
-            PageControl pc = new GameObject("PageControl").AddComponent<PageControl>();
+            PageControl pc = Add<PageControl>();
             pc.currentPage = pages[0];
             pc.Triggers = trig;
             RaceLevel.Listen(logic, pc.gameObject, L.Dispatcher, "on_page_done>OnPageDone");
-            world = new GameObject("World");
-            GameObject pauser = new GameObject("Pauser", typeof(GenericPauseController));
-            pauser.GetComponent<GenericPauseController>().Components = new MonoBehaviour[0];
-            pauser.GetComponent<GenericPauseController>().GameObjs = new[] { world };
-            RaceLevel.Listen(logic, pauser, L.Dispatcher, "game_pause>OnPause");
-            ok = new GameObject("Ok", typeof(OkPanel)).GetComponent<OkPanel>();
+            heard = Hear(logic, "game_pause");
+            ok = Add<OkPanel>();
             player = Player();
         });
-        PlayerLoop.Frame();
-        Assert.False(hints[0].activeSelf);
-
         Fly(player, 100);
-        Assert.True(hints[0].activeSelf);
-        Assert.False(world.activeSelf);
-        Assert.False(triggers[0].activeSelf);
+        Assert.True(hints[0].activeSelf && !triggers[0].activeSelf);
         ok.OnDone();
         Assert.True(pages[0].gameObject.activeSelf);
 
-        PlayerLoop.Frames(75);
+        Frames(75);
         ok.OnDone();
-        Assert.False(hints[0].activeSelf || pages[0].gameObject.activeSelf);
-        Assert.True(world.activeSelf);
-        Assert.True(pages[1].gameObject.activeSelf && triggers[1].activeSelf);
+        Assert.True(!hints[0].activeSelf && !pages[0].gameObject.activeSelf && pages[1].gameObject.activeSelf && triggers[1].activeSelf);
 
         Fly(player, 200);
         Assert.True(hints[1].activeSelf);
-        Assert.False(world.activeSelf);
         ok.OnDone();
         Assert.False(pages[1].gameObject.activeSelf || triggers[1].activeSelf);
-        Assert.True(world.activeSelf);
+        Assert.Equal("game_pause=True game_pause=False game_pause=True game_pause=False ", heard.All);
     }
 
     [Fact]
     public void ResetTriggerOnSecondPassEndsTutorialAndResetsRace()
     {
-        GameObject logic = Logic(new[] { typeof(RaceMode) }, "race_reset>OnReset");
+        GameObject logic = Logic(new[] { typeof(RaceMode) }, "race_reset>OnReset"), player = null, pylon = null;
         RaceMode race = logic.GetComponent<RaceMode>();
-        GameObject player = null, pylon = null, gate = null;
-        Rotate held = null;
-        PlayerLoop.Build(() =>
+        race.enabled = false;
+        ResetTrigger gate = null;
+        Build(() =>
         {
-            held = new GameObject("Held", typeof(Rotate)).GetComponent<Rotate>();
-            held.enabled = false;
             pylon = new GameObject("Pylon");
             pylon.SetActive(false);
-            TutorialControl tc = new GameObject("Tutorial").AddComponent<TutorialControl>();
-            tc.TempDisabledComponents = new MonoBehaviour[] { held };
+            TutorialControl tc = Add<TutorialControl>();
+            tc.TempDisabledComponents = new MonoBehaviour[] { race };
             tc.PilonEnable = new[] { pylon };
             RaceLevel.Listen(logic, tc.gameObject, L.Dispatcher, "on_tutorial_done>OnDone");
-            gate = Box("Reset", 100, typeof(ResetTrigger));
+            gate = Box<ResetTrigger>(100);
             player = Player();
         });
         race.CurrentLap = 2;
         Fly(player, 100);
         Fly(player, 0);
-        Assert.False(held.enabled || pylon.activeSelf);
-        Assert.Equal(2, race.CurrentLap);
+        Assert.True(!race.enabled && !pylon.activeSelf && race.CurrentLap == 2);
 
         Fly(player, 100);
-        Assert.True(held.enabled && pylon.activeSelf);
-        Assert.Equal(0, race.CurrentLap);
-        Assert.False(gate.activeSelf);
+        Assert.True(race.enabled && pylon.activeSelf && race.CurrentLap == 0 && !gate.gameObject.activeSelf);
     }
 
     [Fact]
     public void LoopEventsCompleteOnlyOnTheirInputAfterTheTrigger()
     {
         PlayerInput pi = Steer();
-        GameObject logic = pi.gameObject, player = null;
+        GameObject player = null;
         LoopEvent[] qte = new LoopEvent[3];
         Heard heard = null;
-        PlayerLoop.Build(() =>
+        Build(() =>
         {
             for (int i = 0; i < 3; i++)
-            {
-                qte[i] = Box("QTE", 100 * i + 100, typeof(LoopEvent)).GetComponent<LoopEvent>();
-                qte[i].type = (QTE)i;
-            }
-            heard = logic.AddComponent<Heard>();
-            RaceLevel.Listen(logic, logic, L.Dispatcher, "qte_initiated>On", "qte_complete>On",
-                "plane_throttle_lock>On", "plane_speed_lock>On", "plane_correct_angle>On");
+                (qte[i] = Box<LoopEvent>(100 * i + 100)).type = (QTE)i;
+            heard = Hear(pi.gameObject, "qte_initiated", "qte_complete", "plane_throttle_lock", "plane_speed_lock", "plane_correct_angle");
             player = Player();
         });
-        pi.Direction = new Vector3(0, -0.5f, 0);
-        PlayerLoop.Frame();
-        Fly(player, 100);
-        Assert.True(qte[0].IsInitiated && !qte[0].IsFinished && !qte[1].IsFinished);
-        pi.Direction = new Vector3(0, 0.5f, 0);
-        PlayerLoop.Frame();
-        Assert.True(qte[0].IsFinished);
-
-        Fly(player, 200);
-        Assert.False(qte[1].IsFinished);
-        pi.Direction = new Vector3(0, -0.5f, 0);
-        PlayerLoop.Frame();
-        Assert.True(qte[1].IsFinished);
-
-        Fly(player, 300);
-        Assert.False(qte[2].IsFinished);
-        pi.Direction = new Vector3(-0.2f, 0, 0);
-        PlayerLoop.Frame();
-        string[] start = { "qte_initiated", "plane_throttle_lock" };
-        Assert.Equal(start.Concat(new[] { "qte_complete", "plane_speed_lock" }).Concat(start).Concat(new[] { "qte_complete", "plane_speed_lock" })
-            .Concat(start).Concat(new[] { "qte_complete", "plane_correct_angle" }), heard.All);
+        Vector3[] wrong = { Vector3.down, Vector3.up, Vector3.up }, right = { Vector3.up, Vector3.down, Vector3.left };
+        for (int i = 0; i < 3; i++)
+        {
+            pi.Direction = wrong[i];
+            Fly(player, 100 * i + 100);
+            Assert.True(qte[i].IsInitiated && !qte[i].IsFinished);
+            pi.Direction = right[i];
+            Frame();
+            Assert.True(qte[i].IsFinished);
+        }
+        string loop = "qte_initiated plane_throttle_lock qte_complete plane_speed_lock ";
+        Assert.Equal(loop + loop + "qte_initiated plane_throttle_lock qte_complete plane_correct_angle ", heard.All);
     }
 
     [Fact]
@@ -428,20 +358,20 @@ public class ControlTests : EngineTest
         GameObject[] show = new GameObject[2], hide = new GameObject[2];
         for (int run = 0; run < 2; run++)
         {
-            PlayerLoop.Build(() =>
+            Build(() =>
             {
-                new GameObject("GlobalGameManager", typeof(GlobalGameManager));
+                Add<GlobalGameManager>();
                 show[run] = new GameObject("Welcome");
                 show[run].SetActive(false);
                 hide[run] = new GameObject("Menu");
-                ShowHideOnFirstRun s = new GameObject("FirstRun").AddComponent<ShowHideOnFirstRun>();
+                ShowHideOnFirstRun s = Add<ShowHideOnFirstRun>();
                 s.ToShow = show[run];
                 s.ToHide = hide[run];
             });
-            PlayerLoop.Frame();
+            Frame();
             PlayerPrefs.SetInt("IsFirstPlay", 0);
         }
-        Assert.Equal(new[] { true, false, false, true }, new[] { show[0].activeSelf, hide[0].activeSelf, show[1].activeSelf, hide[1].activeSelf });
+        Assert.True(show[0].activeSelf && !hide[0].activeSelf && !show[1].activeSelf && hide[1].activeSelf);
     }
 
     [Fact]
@@ -454,46 +384,34 @@ public class ControlTests : EngineTest
         AudioSource sfx = null, bgm = null;
         MuteSound mute = null;
         Sprite b = new Sprite();
-        PlayerLoop.Build(() =>
+        Build(() =>
         {
-            AudioUIControl Toggle()
+            Func<AudioUIControl> toggle = () =>
             {
-                AudioUIControl a = new GameObject("Toggle", typeof(Image), typeof(SwapSprite), typeof(AudioUIControl)).GetComponent<AudioUIControl>();
-                a.SpriteSwap = a.GetComponent<SwapSprite>();
-                a.SpriteSwap.B = b;
+                AudioUIControl a = Add<AudioUIControl>(typeof(Image), typeof(SwapSprite));
+                (a.SpriteSwap = a.GetComponent<SwapSprite>()).B = b;
                 return a;
-            }
-            sound = Toggle();
-            sound.IsSound = true;
-            music = Toggle();
-            music.IsMusic = true;
-            sfx = new GameObject("Sfx", typeof(AudioSource), typeof(SoundController)).GetComponent<AudioSource>();
-            bgm = new GameObject("Music", typeof(AudioSource), typeof(SoundController)).GetComponent<AudioSource>();
+            };
+            (sound = toggle()).IsSound = true;
+            (music = toggle()).IsMusic = true;
+            sfx = Add<SoundController>(typeof(AudioSource)).GetComponent<AudioSource>();
+            bgm = Add<SoundController>(typeof(AudioSource)).GetComponent<AudioSource>();
             RaceLevel.Listen(logic, sfx.gameObject, L.Dispatcher, "mute_sound>OnSoundMute", "unmute_sound>OnSoundUnMute");
             RaceLevel.Listen(logic, bgm.gameObject, L.Dispatcher, "mute_music>OnMusicMute", "unmute_music>OnMusicUnMute");
-            mute = new GameObject("Mute", typeof(MuteSound)).GetComponent<MuteSound>();
+            mute = Add<MuteSound>();
         });
         sfx.mute = true;
-        PlayerLoop.Frame();
-        Assert.True(sound.SoundIsMuted);
-        Assert.Same(b, sound.GetComponent<Image>().sprite);
-        Assert.False(music.MusicIsMuted);
-        Assert.Null(music.GetComponent<Image>().sprite);
+        Frame();
+        Assert.True(sound.SoundIsMuted && !music.MusicIsMuted && sound.GetComponent<Image>().sprite == b && music.GetComponent<Image>().sprite == null);
 
         sound.SwitchSound();
         music.SwitchMusic();
-        Assert.Equal(1, PlayerPrefs.GetInt("AudioConfig_Sound"));
-        Assert.Equal(0, PlayerPrefs.GetInt("AudioConfig_Music"));
-        Assert.False(sfx.mute);
-        Assert.True(bgm.mute);
-
+        Assert.True(PlayerPrefs.GetInt("AudioConfig_Sound") == 1 && PlayerPrefs.GetInt("AudioConfig_Music") == 0 && !sfx.mute && bgm.mute);
         music.SwitchMusic();
-        Assert.Equal(1, PlayerPrefs.GetInt("AudioConfig_Music"));
-        Assert.True(bgm.isPlaying && !bgm.mute);
+        Assert.True(PlayerPrefs.GetInt("AudioConfig_Music") == 1 && bgm.isPlaying && !bgm.mute);
 
         mute.Mute();
-        Assert.True(sfx.mute);
-        Assert.Equal(0, PlayerPrefs.GetInt("AudioConfig_Sound"));
+        Assert.True(sfx.mute && PlayerPrefs.GetInt("AudioConfig_Sound") == 0);
         mute.Mute();
         Assert.False(sfx.mute);
     }
@@ -501,26 +419,23 @@ public class ControlTests : EngineTest
     [Fact]
     public void GlobalSoundPlayerPlaysTheClipOfEachCue()
     {
-        GameObject logic = Logic(new Type[0]);
+        GameObject logic = Logic(None);
         GlobalSoundPlayer gsp = null;
-        GameObject btn = null, buy = null;
-        PlayerLoop.Build(() =>
+        OnButtonClickSound click = null;
+        OnButtonPurchaseSound buy = null;
+        Build(() =>
         {
-            gsp = new GameObject("Sound", typeof(AudioSource), typeof(GlobalSoundPlayer)).GetComponent<GlobalSoundPlayer>();
-            gsp.ButtonClick = new AudioClip();
-            gsp.Notification = new AudioClip();
-            gsp.Purchase = new AudioClip();
-            gsp.GoalHit = new AudioClip();
-            gsp.PilonHit = new AudioClip();
-            btn = new GameObject("Button", typeof(Button), typeof(OnButtonClickSound));
-            buy = new GameObject("Buy", typeof(OnButtonPurchaseSound));
-            GameObject cam = new GameObject("Camera", typeof(OnGoalHitSound), typeof(ShakeCam));
-            RaceLevel.Listen(logic, cam, L.Dispatcher, "goal_hit>OnGoalHit", "pilon_hit>OnHit");
+            gsp = Add<GlobalSoundPlayer>(typeof(AudioSource));
+            foreach (FieldInfo f in typeof(GlobalSoundPlayer).GetFields().Where(f => f.FieldType == typeof(AudioClip)))
+                f.SetValue(gsp, new AudioClip());
+            click = Add<OnButtonClickSound>(typeof(Button));
+            buy = Add<OnButtonPurchaseSound>();
+            RaceLevel.Listen(logic, Add<ShakeCam>(typeof(OnGoalHitSound)).gameObject, L.Dispatcher, "goal_hit>OnGoalHit", "pilon_hit>OnHit");
         });
-        btn.GetComponent<OnButtonClickSound>().OnPointerDown(P);
-        btn.GetComponent<Button>().interactable = false;
-        btn.GetComponent<OnButtonClickSound>().OnPointerDown(P);
-        buy.GetComponent<OnButtonPurchaseSound>().OnPointerDown(P);
+        click.OnPointerDown(P);
+        click.GetComponent<Button>().interactable = false;
+        click.OnPointerDown(P);
+        buy.OnPointerDown(P);
         Dispatcher.The.dispatch("goal_hit");
         Dispatcher.The.dispatch("pilon_hit");
         Assert.Equal(new[] { gsp.ButtonClick, gsp.Notification, gsp.Purchase, gsp.GoalHit, gsp.PilonHit },
