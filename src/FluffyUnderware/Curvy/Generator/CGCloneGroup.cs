@@ -82,9 +82,8 @@ namespace FluffyUnderware.Curvy.Generator
                 mItemBag = new WeightedRandom<int>(0);
             else
                 mItemBag.Clear();
-            // Only Row order fills the bag here. For other orders it stays empty after
-            // preparation.
-            if (RepeatingOrder == CGCloneRepeatingOrderEnum.Row)
+            // Only Random order draws from the bag, so only it fills the bag here.
+            if (RepeatingOrder == CGCloneRepeatingOrderEnum.Random)
             {
                 // Weights are scaled to integers and truncated: 0.5 gives 5, 0.25 gives 2, and
                 // anything below 0.1 gives 0.

@@ -24,8 +24,6 @@ namespace FluffyUnderware.Curvy.Generator
         /// </summary>
         protected int getGenericFIndex(ref float[] FMapArray, float fValue, out float frag)
         {
-            // Wraps fValue into 0..1, so 1.25 becomes 0.25.
-            fValue = Mathf.Repeat(fValue, 1);
             // An F of exactly 1 is the end of the last segment: index Length-2 with frag 1.
             if (fValue == 1f)
             {
@@ -34,6 +32,8 @@ namespace FluffyUnderware.Curvy.Generator
             }
             else
             {
+                // Wraps fValue into 0..1, so 1.25 becomes 0.25.
+                fValue = Mathf.Repeat(fValue, 1);
                 // A linear scan for the first entry above fValue. If no entry is larger, it falls
                 // through to index 0 with frag 0.
                 for (int i = 1; i < FMapArray.Length; i++)

@@ -73,7 +73,7 @@ namespace FluffyUnderware.Curvy.Generator
 
         public T GetData<T>() where T : CGData
         {
-            return (object)Data as T;
+            return (HasValue && Data.Length > 0) ? Data[0] as T : null;
         }
     }
 }
