@@ -64,6 +64,7 @@ public class LevelManager : MonoBehaviour {
 				level.SingleLapRecords.InsertRange(0,Times);
 				level.ThreeLapRecords.InsertRange(0,Times3L);
 				SetupRecords(level,lcon);
+				NextUnlocked = CheckLock(level);
 				
 				Data.SaveLevelData(Levels[i],level);
 			}

@@ -70,6 +70,7 @@ public class ShowRateDialogue : MonoBehaviour {
     {
         // Suppresses the prompt until Start sees more than one day since the saved DateTime.
         PlayerPrefs.SetInt("CancelRate", 1);
+        PlayerPrefs.SetInt("DateTime", System.DateTime.Now.DayOfYear);
         if (GroupParent)
         {
             GroupParent.GetComponent<CanvasGroup>().interactable = true;
