@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Strings in the first group are sent as analytics hit categories and labels. GASendQUIT
-/// dispatches QUIT on AnalyticsDispatcher as an event name.
+/// Strings in the first group are sent as analytics hit categories and labels; those in the second
+/// group are the event names dispatched on AnalyticsDispatcher.
 /// </summary>
 public class AnalyticEvents : MonoBehaviour
 {

@@ -23,6 +23,6 @@ public class GAGamePlay : MonoBehaviour {
 		
 	void OnRaceComplete(CEvent e)
 	{
-		Analytics.gua.sendEventHit(AnalyticEvents.LEVEL_SELECTED, GlobalGameManager.SelectedLevel, null, 0);
+		Analytics.gua.sendEventHit(AnalyticEvents.RACE_COMPLETE, GlobalGameManager.SelectedLevel, null, 0);
 	}
 }

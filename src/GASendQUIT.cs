@@ -11,7 +11,7 @@ public class GASendQUIT : MonoBehaviour {
 		// Does nothing when no analytics dispatcher has awoken in the scene.
 		if (AnalyticsDispatcher.The != null)
 		{
-			AnalyticsDispatcher.The.dispatch(AnalyticEvents.QUIT);
+			AnalyticsDispatcher.The.dispatch(AnalyticEvents.QUIT_RACE_EVENT);
 		}
 	}
 }

@@ -147,13 +147,11 @@ public class LevelSelect : MonoBehaviour {
 
     public void StartSingleRace() {
         GlobalGameManager.mode = RaceModes.SingleLap;
-        Dispatcher.The.dispatch("before_race_start");
         LoadLevel();
     }
 
     public void StartThreeLapRace() {
         GlobalGameManager.mode = RaceModes.ThreeLap;
-        Dispatcher.The.dispatch("before_race_start");
         LoadLevel();
     }
 
@@ -161,6 +159,7 @@ public class LevelSelect : MonoBehaviour {
         // Records the index so UpdatePosition can restore it on return to the hub.
         GlobalGameManager.LastSelectedLevel = current;
         GlobalGameManager.SelectedLevel = levels[current].Name;
+        Dispatcher.The.dispatch("before_race_start");
         if(LoadingScreen.Instance) {
             LoadingScreen.Instance.Load(currentContainer.Name);
         } else {

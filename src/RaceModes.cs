@@ -6,5 +6,5 @@ public enum RaceModes
     SingleLap,
     ThreeLap,
     SingleRace = SingleLap,
-    NONE
+    NONE = 2
 }
