@@ -115,9 +115,9 @@ public class SkinnablePart : MonoBehaviour,ISkin, ISkinDataRetriever{
             return null;
         }
         currentMesh = index;
-        // Loads from Resources at ResourcePath + "/" + mesh name, so mesh assets must live under a
+        // Loads from Resources at the mesh's relative path, so mesh assets must live under a
         // Resources folder.
-        return Resources.Load(SkinDataBase.Inst.GetBundle(SkinBundle).ResourcePath + "/" + targetMesh, typeof(Mesh)) as Mesh;
+        return Resources.Load(SkinDataBase.Inst.GetBundle(SkinBundle).GetMeshFullPath(index), typeof(Mesh)) as Mesh;
     }
 
     public Texture GetTexture(int index) {
