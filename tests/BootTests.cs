@@ -243,16 +243,9 @@ public class BootTests : EngineTest
         Assert.Equal(11000, Data.LoadProgress().Cash);
 
         PlayerLoop.AssetsPath = DataFolder;
-        try
-        {
-            GameObject none = Make("Shop", typeof(UniPurchase));
-            PlayerLoop.Frame();
-            Assert.False(none.activeSelf);
-        }
-        finally
-        {
-            PlayerLoop.AssetsPath = null;
-        }
+        GameObject none = Make("Shop", typeof(UniPurchase));
+        PlayerLoop.Frame();
+        Assert.False(none.activeSelf);
     }
 
     [Fact]

@@ -22,6 +22,7 @@ public abstract class EngineTest : IDisposable
     {
         PlayerLoop.Reset();
         PlayerLoop.DataPath = null;
+        PlayerLoop.AssetsPath = null;
         Directory.Delete(DataFolder, true);
     }
 

@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-public class HubTests : EngineTest, IDisposable
+public class HubTests : EngineTest
 {
     const EventListener.DispatcherName D = EventListener.DispatcherName.Dispatcher;
     VehicleSelectionHandler sel;
@@ -19,12 +19,6 @@ public class HubTests : EngineTest, IDisposable
     {
         GlobalGameManager.LastSelectedVehicle = 0;
         GlobalGameManager.ReturnScreen = 0;
-    }
-
-    void IDisposable.Dispose()
-    {
-        PlayerLoop.AssetsPath = null;
-        Dispose();
     }
 
     static GameObject C(GameObject p, string n, params Type[] t) => RaceLevel.Child(p, n, Vector3.zero, t);
