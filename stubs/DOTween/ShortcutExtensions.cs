@@ -79,7 +79,7 @@ namespace DG.Tweening
                 }
                 Quaternion a = target.rotation;
                 Quaternion b = Quaternion.Euler(endValue);
-                return p => target.rotation = Slerp(a, b, p);
+                return p => target.rotation = Quaternion.SlerpUnclamped(a, b, p);
             });
         }
 
@@ -180,33 +180,6 @@ namespace DG.Tweening
         static Vector3 Snap(Vector3 v, bool snapping)
         {
             return snapping ? new Vector3((float)System.Math.Round(v.x), (float)System.Math.Round(v.y), (float)System.Math.Round(v.z)) : v;
-        }
-
-        // Spherical interpolation the short way round, not clamped (eases such as OutBack overshoot).
-        static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            double dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-            if (dot < 0)
-            {
-                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-                dot = -dot;
-            }
-            double wa, wb;
-            if (dot > 0.9995)
-            {
-                wa = 1 - t;
-                wb = t;
-            }
-            else
-            {
-                double angle = System.Math.Acos(dot);
-                wa = System.Math.Sin((1 - t) * angle) / System.Math.Sin(angle);
-                wb = System.Math.Sin(t * angle) / System.Math.Sin(angle);
-            }
-            Quaternion q = new Quaternion((float)(wa * a.x + wb * b.x), (float)(wa * a.y + wb * b.y),
-                (float)(wa * a.z + wb * b.z), (float)(wa * a.w + wb * b.w));
-            float len = (float)System.Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-            return new Quaternion(q.x / len, q.y / len, q.z / len, q.w / len);
         }
 
         // The point at a fraction (0..1) of the length of the path from start through the waypoints,

@@ -392,7 +392,11 @@ namespace UnityEngine
         /// <summary>Spherical blend along the shorter arc; t clamped to 0..1.</summary>
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {
-            t = Mathf.Clamp01(t);
+            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
+        }
+
+        public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
+        {
             a = Normalize(a);
             b = Normalize(b);
             double d = Dot(a, b);
