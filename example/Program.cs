@@ -26,11 +26,7 @@ public static class Program
         FinishStats stats = null;
         for (int frame = 0; frame < 20000 && stats == null; frame++)
         {
-            // The player steers toward the circle's tangent, pulled back onto the circle.
-            Vector3 r = player.position - new Vector3(RaceLevel.R, 0, 0);
-            Vector3 want = new Vector3(r.z, 0, -r.x).normalized - r.normalized * ((r.magnitude - RaceLevel.R) / 20f);
-            float angle = Mathf.Rad2Deg * (float)Math.Atan2(Vector3.Cross(player.forward, want).y, Vector3.Dot(player.forward, want));
-            PlayerLoop.SetAxis("Horizontal", Mathf.Clamp(angle / 20f, -1, 1));
+            PlayerLoop.SetAxis("Horizontal", RaceLevel.Steer(player));
             PlayerLoop.Frame(0.02f);
             if (lap.text != lastLap)
                 Console.WriteLine((lastLap = lap.text) + " at " + time.text);

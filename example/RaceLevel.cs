@@ -21,6 +21,16 @@ public static class RaceLevel
         return new Vector3(R - R * Mathf.Cos(r), 0, R * Mathf.Sin(r));
     }
 
+    /// The steering a player gives (the Horizontal axis): toward the circle's tangent, pulled back
+    /// onto the circle.
+    public static float Steer(Transform player)
+    {
+        Vector3 r = player.position - new Vector3(R, 0, 0);
+        Vector3 want = new Vector3(r.z, 0, -r.x).normalized - r.normalized * ((r.magnitude - R) / 20f);
+        float angle = Mathf.Rad2Deg * (float)System.Math.Atan2(Vector3.Cross(player.forward, want).y, Vector3.Dot(player.forward, want));
+        return Mathf.Clamp(angle / 20f, -1, 1);
+    }
+
     /// Adds a listener, as the inspector's event entries, of "event>Method" pairs on the target.
     public static EventListener Listen(GameObject host, GameObject target, EventListener.DispatcherName dispatcher, params string[] wiring)
     {

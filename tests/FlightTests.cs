@@ -54,9 +54,7 @@ public class FlightTests : EngineTest
         PlayerLoop.SetButton("Throttle", true);
         for (int f = 0; f < 1100 && !GameObject.Find("HUD").GetComponentInChildren<FinishStats>(); f++)
         {
-            Vector3 r = p.position - new Vector3(RaceLevel.R, 0, 0);
-            Vector3 want = new Vector3(r.z, 0, -r.x).normalized - r.normalized * ((r.magnitude - RaceLevel.R) / 20f);
-            PlayerLoop.SetAxis("Horizontal", Mathf.Clamp(Mathf.Rad2Deg * (float)Math.Atan2(Vector3.Cross(p.forward, want).y, Vector3.Dot(p.forward, want)) / 20f, -1, 1));
+            PlayerLoop.SetAxis("Horizontal", RaceLevel.Steer(p));
             PlayerLoop.Frame(0.02f);
         }
         Assert.True(GameObject.Find("HUD").GetComponentInChildren<FinishStats>());

@@ -70,10 +70,7 @@ public class RaceTests : EngineTest
         FinishStats stats = null;
         for (int frame = 0; frame < 3000 && stats == null; frame++)
         {
-            Vector3 r = player.position - new Vector3(RaceLevel.R, 0, 0);
-            Vector3 want = new Vector3(r.z, 0, -r.x).normalized - r.normalized * ((r.magnitude - RaceLevel.R) / 20f);
-            float angle = Mathf.Rad2Deg * (float)Math.Atan2(Vector3.Cross(player.forward, want).y, Vector3.Dot(player.forward, want));
-            PlayerLoop.SetAxis("Horizontal", Mathf.Clamp(angle / 20f, -1, 1));
+            PlayerLoop.SetAxis("Horizontal", RaceLevel.Steer(player));
             PlayerLoop.Frame(0.02f);
             stats = GameObject.Find("HUD").GetComponentInChildren<FinishStats>();
         }
