@@ -43,8 +43,6 @@ public class CurvyTests : EngineTest
 
     static float[] X(CGSpot[] spots) => spots.Select(s => (float)Math.Round(s.Position.x, 3)).ToArray();
 
-    static void Near(Vector3 a, Vector3 b) => Assert.True(Vector3.Distance(a, b) < 1e-3f, a + " " + b);
-
     [Fact]
     public void CloneSpotsRunFromLeadingGroupsThroughRepeatsToFittedEnd()
     {

@@ -26,6 +26,11 @@ public abstract class EngineTest : IDisposable
         Directory.Delete(DataFolder, true);
     }
 
+    protected static void Near(Vector3 want, Vector3 got, float tol = 1e-3f)
+    {
+        Assert.True((want - got).magnitude < tol, want + " != " + got);
+    }
+
     /// A scene object carrying the components, built and awoken as a scene would be.
     protected static GameObject Make(string name, params Type[] components)
     {

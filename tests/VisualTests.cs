@@ -20,11 +20,6 @@ public class VisualTests : EngineTest
         return new Vector3(x, y, z);
     }
 
-    static void Near(Vector3 want, Vector3 got, float tol = 1e-3f)
-    {
-        Assert.True((want - got).magnitude < tol, want + " != " + got);
-    }
-
     static T Add<T>(string name, params System.Type[] types) where T : Component
     {
         GameObject go = new GameObject(name, types);

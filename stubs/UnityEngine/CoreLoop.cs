@@ -97,7 +97,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
-        internal static readonly List<KeyValuePair<float, Object>> delayedDestroy = new List<KeyValuePair<float, Object>>();
         internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
@@ -129,7 +128,6 @@ namespace UnityEngine
             objects.Clear();
             scenes.Clear();
             pendingDestroy.Clear();
-            delayedDestroy.Clear();
             invokes.Clear();
             coroutines.Clear();
             loads.Clear();
@@ -239,12 +237,6 @@ namespace UnityEngine
 
         static void EndOfFrame()
         {
-            foreach (KeyValuePair<float, Object> d in delayedDestroy.ToArray())
-                if (d.Key <= Time.time + 1e-5f)
-                {
-                    delayedDestroy.Remove(d);
-                    pendingDestroy.Add(d.Value);
-                }
             while (pendingDestroy.Count > 0)
             {
                 Object o = pendingDestroy[0];
@@ -509,14 +501,7 @@ namespace UnityEngine
         /// the copies, references outside stay, [Serializable] plain values are copied.
         internal static Object Clone(Object original)
         {
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null)
-            {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, new Dictionary<Object, Object>());
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject root;
             deferring++;
@@ -541,7 +526,6 @@ namespace UnityEngine
             Transform st = source.transform;
             GameObject go = new GameObject(source.name, st is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
             go.tag = source.tag;
-            go.layer = source.layer;
             go.activeFlag = source.activeFlag;
             Transform t = go.transform;
             if (parent != null)

@@ -63,14 +63,6 @@ namespace UnityEngine
                 PlayerLoop.pendingDestroy.Add(obj);
         }
 
-        public static void Destroy(Object obj, float t)
-        {
-            if (t <= 0)
-                Destroy(obj);
-            else
-                PlayerLoop.delayedDestroy.Add(new KeyValuePair<float, Object>(Time.time + t, obj));
-        }
-
         public static void DestroyImmediate(Object obj)
         {
             if (!IsNull(obj))
@@ -105,7 +97,6 @@ namespace UnityEngine
             set { owner.tag = value; }
         }
 
-        public bool CompareTag(string t) { return owner.tag == t; }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
@@ -162,13 +153,6 @@ namespace UnityEngine
                 PlayerLoop.coroutines.Add(c);
             return c;
         }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in PlayerLoop.coroutines)
-                if (c.owner == (object)this)
-                    c.done = true;
-        }
     }
 
     public sealed class GameObject : Object
@@ -178,7 +162,6 @@ namespace UnityEngine
         Transform tf;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object")
         {

@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
 
         internal virtual Vector3 Center { get { return transform.position; } }
         internal virtual Vector3 Size { get { return Vector3.zero; } }

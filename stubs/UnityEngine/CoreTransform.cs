@@ -5,12 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World,
-        Self
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal Transform parentTf;
@@ -168,17 +162,9 @@ namespace UnityEngine
                 rotation = Quaternion.LookRotation(dir, Vector3.up);
         }
 
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
+        public void Rotate(Vector3 eulers)
         {
-            if (relativeTo == Space.Self)
-                localRotation = localRotation * Quaternion.Euler(eulers);
-            else
-                rotation = Quaternion.Euler(eulers) * rotation;
-        }
-
-        public void Rotate(float x, float y, float z)
-        {
-            Rotate(new Vector3(x, y, z));
+            localRotation = localRotation * Quaternion.Euler(eulers);
         }
 
         // AddComponent<RectTransform>() on a plain object turns its Transform into a RectTransform.

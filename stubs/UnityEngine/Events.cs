@@ -32,11 +32,6 @@ namespace UnityEngine.Events
             Calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            Calls.RemoveAll(c => c == call);
-        }
-
         public void RemoveAllListeners()
         {
             Calls.Clear();

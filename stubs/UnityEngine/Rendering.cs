@@ -197,12 +197,6 @@ namespace UnityEngine
             get { return m_Mesh; }
             set { m_Mesh = value; }
         }
-
-        public Mesh sharedMesh
-        {
-            get { return m_Mesh; }
-            set { m_Mesh = value; }
-        }
     }
 
     /// <summary>
@@ -292,9 +286,6 @@ namespace UnityEngine
         [SerializeField]
         float m_FieldOfView = 60f;
 
-        // 0 until set: the aspect then follows the screen.
-        float m_Aspect;
-
         public static Camera main
         {
             get
@@ -305,20 +296,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Vertical field of view in degrees.</summary>
-        public float fieldOfView
-        {
-            get { return m_FieldOfView; }
-            set { m_FieldOfView = value; }
-        }
-
-        /// <summary>Width over height; Screen.width / Screen.height unless set.</summary>
-        public float aspect
-        {
-            get { return m_Aspect > 0f ? m_Aspect : (float)Screen.width / Screen.height; }
-            set { m_Aspect = value; }
-        }
-
         /// <summary>
         /// Viewport point of a world position: x and y from 0 (left, bottom) to 1 (right, top)
         /// inside the view, z the distance in world units in front of the camera.
@@ -327,7 +304,7 @@ namespace UnityEngine
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             float halfHeight = local.z * (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad);
-            float halfWidth = halfHeight * aspect;
+            float halfWidth = halfHeight * Screen.width / Screen.height;
             return new Vector3(0.5f + 0.5f * local.x / halfWidth, 0.5f + 0.5f * local.y / halfHeight, local.z);
         }
     }
