@@ -81,7 +81,7 @@ public class LevelSelect : MonoBehaviour {
 
     void MoveOutLeft() {
         RectTransform rect = currentContainer.GetComponent<RectTransform>();
-        DOTween.To(() => rect.localPosition, (x) => rect.localPosition = x, rect.localPosition + new Vector3(-1500f, 0f, 0f), 0.5f)
+        DOTween.To(() => rect.localPosition, (x) => rect.localPosition = x, new Vector3(-1500f, 0f, 0f), 0.5f)
             .SetEase(Ease.OutQuint);
     }
 

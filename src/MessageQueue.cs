@@ -63,11 +63,12 @@ public class MessageQueue : MonoBehaviour {
         MessagePopUp.Announcement.text = currentIM.Announcement;
         MessagePopUp.SubText.text = currentIM.SubText;
 
-        // The show callback fires after the delay plus a 0.2 s scale-up.
+        // The show callback fires after the delay plus a 0.2 s scale-up, for the message it popped.
+        MessageContent im = currentIM;
         MessagePopUp.transform.DOScale(1f, .2f).SetEase(Ease.Linear).SetDelay(currentIM.Delay).OnComplete(
             () => {
-                if (currentIM.OnShowCallBack != null) {
-                    currentIM.OnShowCallBack();
+                if (im.OnShowCallBack != null) {
+                    im.OnShowCallBack();
                 }
             }).SetId("MessagePOP");
         MessagePopUp.gameObject.SetActive(true);

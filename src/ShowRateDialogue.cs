@@ -83,6 +83,10 @@ public class ShowRateDialogue : MonoBehaviour {
         // Once set, Start never shows the prompt again.
         PlayerPrefs.SetInt("AlreadyRated", 1);
         Application.OpenURL("http://market.android.com/details?id=" + BundleId + "&hl=en");
+        if (GroupParent)
+        {
+            GroupParent.GetComponent<CanvasGroup>().interactable = true;
+        }
         Destroy(instance);
     }
 }

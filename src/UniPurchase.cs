@@ -22,6 +22,13 @@ public class UniPurchase : MonoBehaviour
         items = Unibiller.AllPurchasableItems;
     }
 
+    void OnDestroy()
+    {
+        Unibiller.onBillerReady -= OnBillerReady;
+        Unibiller.onTransactionsRestored -= OnTransactionsRestored;
+        Unibiller.onPurchaseCompleteEvent -= OnPurchased;
+    }
+
     private void OnPurchased(Unibill.PurchaseEvent obj)
     {
         if(obj.PurchasedItem.Id == items[0].Id)

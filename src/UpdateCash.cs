@@ -6,6 +6,11 @@ public class UpdateCash : MonoBehaviour {
 
 	int cashAnim;
 
+	void Start()
+	{
+		cashAnim = GlobalGameManager.Profile.Cash;
+	}
+
 	void OnUpdate()
 	{
 		int from = cashAnim;

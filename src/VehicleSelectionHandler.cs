@@ -63,6 +63,8 @@ public class VehicleSelectionHandler : MonoBehaviour
         Forward();
         CheckHealth();
         ForwardVehicleChange();
+        SetMoneyValue(GlobalGameManager.Profile.Cash);
+        Dispatcher.The.dispatch("fuel_change", GlobalGameManager.Profile.Fuel);
         RewardTutorial();
         ShowFuelWarning();
         MessageQueue.Instance.ShowAll();

@@ -241,6 +241,12 @@ public class BootTests : EngineTest
         shop.BuyPack3();
         Unibiller.CompletePurchase();
         Assert.Equal(11000, Data.LoadProgress().Cash);
+        UnityEngine.Object.Destroy(shop);
+        shop = shop.gameObject.AddComponent<UniPurchase>();
+        PlayerLoop.Frame();
+        shop.BuyPack1();
+        Unibiller.CompletePurchase();
+        Assert.Equal(12000, Data.LoadProgress().Cash);
 
         PlayerLoop.AssetsPath = DataFolder;
         GameObject none = Make("Shop", typeof(UniPurchase));

@@ -14,6 +14,7 @@ public class HubTests : EngineTest
     Message msg;
     GameObject noCash, fuelPanel;
     Text cash;
+    Transform bars;
 
     public HubTests()
     {
@@ -26,6 +27,7 @@ public class HubTests : EngineTest
     static void Click(Component c) => c.GetComponent<Button>().OnPointerClick(new PointerEventData());
     static bool[] Locks(GameObject p) => p.transform.Cast<Transform>().Select(t => t.GetComponent<PurchaseItem>().lockGraphic.activeSelf).ToArray();
     static Material Body(GameObject v) => v.GetComponent<AirCraftSkinnablePart>().targets[0].material;
+    Color Bar(int i) => bars.GetChild(i).GetComponent<Image>().color;
     void Close() => msg.GetComponent<HideMessageOnClick>().OnPointerDown(new PointerEventData());
 
     static GameObject Plane(string name, int price, int parts)
@@ -131,12 +133,17 @@ public class HubTests : EngineTest
             h.GetComponent<FuelChecker>().buttons = new[] { sel.ToLevelSelectButton };
             cash = Add<Text>(ui, "Cash");
             cash.gameObject.AddComponent<UpdateCash>();
+            sel.MoneyValue = cash;
+            bars = C(ui, "Bars", typeof(FuelCounter)).transform;
+            for (int i = 0; i < 10; i++)
+                C(bars.gameObject, "Bar", typeof(Image));
+            RaceLevel.Listen(ui, bars.gameObject, D, "fuel_change>OnFuelChange");
             RaceLevel.Listen(ui, ui, D, "on_message_close>OnMessageClosed", "vehicle_change>OnChange", "repair_complete>OnRepairComplete",
                 "repair_fail>OnRepairFail", "on_vehicle_lock>OnVehicleLock", "on_vehicle_lock_free>OnVehicleLockFree");
             RaceLevel.Listen(ui, fuelPanel, D, "show_fuel_panel>Show");
             RaceLevel.Listen(ui, cash.gameObject, D, "update_cash>OnUpdate");
             RaceLevel.Listen(h, h, D, "no_cash>OnNoCash", "next_enable>OnNextEnabled", "next_disabled>OnNextDisabled",
-                "on_vehicle_lock>OnVehicleLock", "on_vehicle_lock_free>OnVehicleLockFree", "on_repair_status>OnRepairStatus");
+                "on_vehicle_lock>OnVehicleLock", "on_vehicle_lock_free>OnVehicleLockFree", "on_repair_status>OnRepairStatus", "fuel_change>OnChange");
         });
         Application.LoadLevel("MainHub");
     }
@@ -211,8 +218,10 @@ public class HubTests : EngineTest
     public void SelectionBrowsesVehiclesAndBuysOneKeptOnNextVisit()
     {
         PlayerPrefs.SetInt("IsFirstPlay", 0);
+        Data.SaveProgress(new PlayerProfile { Cash = 480, Fuel = 7 });
         Hub();
         PlayerLoop.Frames(60);
+        Assert.Equal(("480", Color.green, Color.grey), (cash.text, Bar(6), Bar(7)));
         PlaneStats s = sel.PlaneStatsUI;
         Assert.Equal("Falcon", s.Name.text);
         Assert.Equal(new[] { 0.767f, 0.9f, 0.09f }, new[] { s.SpeedBar, s.ControlBar, s.Acceleration }.Select(b => MathF.Round(b.fillAmount, 3)));
@@ -227,7 +236,7 @@ public class HubTests : EngineTest
         Assert.Same(sel.Vehicles[1], sel.RotatorPanel.Target);
 
         sel.UnLockCurrentVehicle();
-        Assert.Equal(100, Data.LoadProgress().Cash);
+        Assert.Equal(80, Data.LoadProgress().Cash);
         Assert.False(sel.Lock.activeSelf);
         Assert.True(sel.ToLevelSelectButton.interactable && sel.CustomizeButton.interactable);
         sel.OnSelectLevelMenu();
@@ -303,23 +312,26 @@ public class HubTests : EngineTest
     {
         Data.SaveProgress(new PlayerProfile { Fuel = 0 });
         Hub();
-        PlayerLoop.Frames(100);
+        PlayerLoop.Frames(108);
+        Assert.False(sel.ToLevelSelectButton.interactable);
         Assert.Equal(0, PlayerPrefs.GetInt("IsFirstPlay", 1));
         Assert.StartsWith("Congratulations", msg.Announcement.text);
         Assert.Equal(500, Data.LoadProgress().Cash);
+
+        Close();
+        Assert.Equal(1500, Data.LoadProgress().Cash);
+        Assert.StartsWith("Use the panel", msg.Announcement.text);
+        Assert.True(msg.gameObject.activeSelf);
         PlayerLoop.Frames(50);
         Assert.Equal(1500, Data.LoadProgress().Cash);
         Assert.Equal("1500", cash.text);
-
-        Close();
-        Assert.StartsWith("Use the panel", msg.Announcement.text);
-        Assert.True(msg.gameObject.activeSelf);
         Close();
         Assert.Equal("You are out of fuel!", msg.Announcement.text);
         Assert.False(fuelPanel.activeSelf);
         Close();
         Assert.True(fuelPanel.activeSelf);
         Assert.False(msg.gameObject.activeSelf);
+        PlayerLoop.Frames(20);
     }
 
     [Fact]

@@ -43,7 +43,7 @@ public class ShopTests : EngineTest
             logic.AddComponent<NoCashHandler>().NoCashPopUp = pop;
             RaceLevel.Listen(logic, panel, D, "show_fuel_panel>Show", "init_reward_vid>OnInitRewardVid");
             RaceLevel.Listen(logic, bars.gameObject, D, "fuel_change>OnFuelChange");
-            RaceLevel.Listen(logic, race.gameObject, D, "fuel_change>OnChange", "next_enabled>OnNextEnabled",
+            RaceLevel.Listen(logic, race.gameObject, D, "fuel_change>OnChange", "next_enable>OnNextEnabled",
                 "on_vehicle_lock>OnVehicleLock", "on_vehicle_lock_free>OnVehicleLockFree", "on_repair_status>OnRepairStatus",
                 "before_race_start>UseFuel");
             RaceLevel.Listen(logic, cash.gameObject, D, "update_cash>OnUpdate");
@@ -56,6 +56,7 @@ public class ShopTests : EngineTest
     public void BoughtFuelLightsBarsEnablesRaceAndCountsCash()
     {
         Hub(250, 0);
+        PlayerLoop.Frame();
         Dispatcher.The.dispatch("show_fuel_panel");
         FuelPurchase shop = panel.GetComponent<FuelPurchase>();
         Assert.True(panel.activeSelf);
@@ -63,7 +64,7 @@ public class ShopTests : EngineTest
         Assert.Equal((Color.green, Color.grey), (Bar(0), Bar(1)));
         Assert.True(race.interactable);
         PlayerLoop.Frame(0.25f);
-        Assert.InRange(int.Parse(cash.text), 1, 149);
+        Assert.InRange(int.Parse(cash.text), 151, 249);
         PlayerLoop.Frames(20);
         Assert.Equal("150", cash.text);
         shop.Purchase(100);
@@ -117,19 +118,19 @@ public class ShopTests : EngineTest
         Hub(0, 1);
         Dispatcher d = Dispatcher.The;
         d.dispatch("on_repair_status", true);
-        d.dispatch("next_enabled");
+        d.dispatch("next_enable");
         Assert.False(race.interactable);
         d.dispatch("on_repair_status", false);
         d.dispatch("on_vehicle_lock");
-        d.dispatch("next_enabled");
+        d.dispatch("next_enable");
         Assert.False(race.interactable);
         d.dispatch("on_vehicle_lock_free");
-        d.dispatch("next_enabled");
+        d.dispatch("next_enable");
         Assert.True(race.interactable);
         d.dispatch("before_race_start");
         Assert.Equal(0, Data.LoadProgress().Fuel);
         d.dispatch("fuel_change", 0);
-        d.dispatch("next_enabled");
+        d.dispatch("next_enable");
         Assert.False(race.interactable);
     }
 
@@ -171,19 +172,20 @@ public class ShopTests : EngineTest
     public void ReopensOnLastChosenLevelAndItsButtonStartsTheRace()
     {
         Data.SaveLevelData("L1", Played(2, 3));
-        LastSelectedLevel = 1;
+        Data.SaveLevelData("L2", Played(1, 1));
+        LastSelectedLevel = 2;
         mode = RaceModes.NONE;
         int built = 0;
-        PlayerLoop.AddScene("L2", () => built++);
-        LevelSelect s = Levels("L1", "L2", "L3");
+        PlayerLoop.AddScene("L3", () => built++);
+        LevelSelect s = Levels("L1", "L2", "L3", "L4");
         PlayerLoop.Frames(30);
         LevelSelectContainer[] c = s.levels;
-        Assert.Equal(new[] { true, true, false }, c.Select(x => x.IsUnlocked));
-        Assert.Equal("L2", c[1].Title.text);
-        Assert.Equal((0f, -1500f), (c[1].transform.localPosition.x, c[0].transform.localPosition.x));
+        Assert.Equal(new[] { true, true, true, false }, c.Select(x => x.IsUnlocked));
+        Assert.Equal("L3", c[2].Title.text);
+        Assert.Equal(new[] { -1500f, -1500f, 0f, 2000f }, c.Select(x => x.transform.localPosition.x));
         Assert.True(s.Next.activeSelf && s.Previous.activeSelf);
-        c[1].Buttons[0].onClick.Invoke();
-        Assert.Equal((RaceModes.SingleLap, 4, "L2", 1, "L2"), (mode, Profile.Fuel, Application.loadedLevelName, built, SelectedLevel));
+        c[2].Buttons[0].onClick.Invoke();
+        Assert.Equal((RaceModes.SingleLap, 4, "L3", 1, "L3"), (mode, Profile.Fuel, Application.loadedLevelName, built, SelectedLevel));
     }
 
     [Fact]
@@ -299,6 +301,7 @@ public class ShopTests : EngineTest
             ShowRateDialogue rate = UI<ShowRateDialogue>(new GameObject("UI", typeof(RectTransform)), "Rate");
             rate.Dialogue = dialog;
             rate.BundleId = "com.t";
+            rate.GroupParent = (group = new GameObject("Hangar", typeof(CanvasGroup)).GetComponent<CanvasGroup>()).gameObject;
         });
         string Starts(int n)
         {
@@ -320,6 +323,7 @@ public class ShopTests : EngineTest
         }
         Assert.Equal("0000001", Starts(7));
         Shown().OnConfirmClicked();
+        Assert.True(group.interactable);
         Assert.Equal("http://market.android.com/details?id=com.t&hl=en", PlayerLoop.OpenedURLs.Single());
         Assert.Equal(new string('0', 14), Starts(14));
     }
