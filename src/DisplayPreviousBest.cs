@@ -30,7 +30,7 @@ public class DisplayPreviousBest : MonoBehaviour
 			{
 				
 				 
-				t.text = ld.data.SingleLapRecords[ld.data.SingleLapRank];
+				t.text = ld.data.SingleLapRecords[ld.data.SingleLapRank - 1];
 			}
 			else
 			{
@@ -45,7 +45,7 @@ public class DisplayPreviousBest : MonoBehaviour
 			if(ld.data.ThreeLapRank < 3)
 			{
 				 
-				t.text = ld.data.ThreeLapRecords[ld.data.ThreeLapRank];
+				t.text = ld.data.ThreeLapRecords[ld.data.ThreeLapRank - 1];
 			}
 			else
 			{

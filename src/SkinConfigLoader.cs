@@ -30,6 +30,8 @@ public class SkinConfigLoader : MonoBehaviour
                 Renderer r = target.GetComponent<Renderer>();
 
                 r.material.SetTexture("_MainTex", texture);
+                // A part saved without a colour (-1) keeps its own.
+                if (cfg.ColorIndex < 0) continue;
 
                 Color color;
                 // Colours are looked up by MeshIndex within the bundle; an empty colour list falls

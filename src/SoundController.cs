@@ -8,6 +8,8 @@ public class SoundController : OnPauseTrigger
     protected override void Start()
     {
         audioSource = GetComponent<AudioSource>();
+        if (audioSource)
+            audioSource.mute = PlayerPrefs.GetInt(IsMusic ? "AudioConfig_Music" : "AudioConfig_Sound", 1) == 0;
     }
 
     void OnMusicUnMute()

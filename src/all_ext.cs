@@ -649,9 +649,11 @@ public class TweenTo : UnityEngine.MonoBehaviour
 	public TweenTo NextTween;
 	public CallBack CBack;
 	int count = 0;
+	UnityEngine.Vector3 scenePosition;
 	void Start()
 	{
 		trans = GetComponent<UnityEngine.Transform>();
+		scenePosition = local ? trans.localPosition : trans.position;
 		if (PlayOnStart)
 			Play();
 	}
@@ -708,7 +710,7 @@ public class TweenTo : UnityEngine.MonoBehaviour
 			{
 				if (local)
 				{
-					To = trans.localPosition;
+					To = scenePosition;
 					// The object jumps to Position and tweens back to its scene position. A
 					// preserved axis reads the snapped value, so it stays at Position on that
 					// axis.
@@ -719,7 +721,7 @@ public class TweenTo : UnityEngine.MonoBehaviour
 				}
 				else
 				{
-					To = trans.position;
+					To = scenePosition;
 					trans.position = Position;
 					To.x = PreserveX ? trans.position.x : To.x;
 					To.y = PreserveY ? trans.position.y : To.y;

@@ -209,7 +209,6 @@ public class ControlTests : EngineTest
     [Fact]
     public void PauseButtonPausesAndResumesWhatIsWired()
     {
-        typeof(PauseButton).GetField("IsPaused", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         GameObject logic = Logic(None);
         PauseButton button = null;
         Rotate spin = null;
@@ -246,6 +245,12 @@ public class ControlTests : EngineTest
         Frames(26);
         Assert.True(spin.enabled && spin.gameObject.activeSelf && music.isPlaying && smoke.isPlaying && !group.interactable && !group.blocksRaycasts);
         Assert.Equal(0f, menu.transform.localPosition.y, 3);
+
+        button.Pause();
+        UnityEngine.Object.Destroy(button.gameObject);
+        Build(() => button = Add<PauseButton>());
+        button.Pause();
+        Assert.False(spin.enabled);
     }
 
     [Fact]
@@ -396,13 +401,13 @@ public class ControlTests : EngineTest
             (music = toggle()).IsMusic = true;
             sfx = Add<SoundController>(typeof(AudioSource)).GetComponent<AudioSource>();
             bgm = Add<SoundController>(typeof(AudioSource)).GetComponent<AudioSource>();
+            bgm.GetComponent<SoundController>().IsMusic = true;
             RaceLevel.Listen(logic, sfx.gameObject, L.Dispatcher, "mute_sound>OnSoundMute", "unmute_sound>OnSoundUnMute");
             RaceLevel.Listen(logic, bgm.gameObject, L.Dispatcher, "mute_music>OnMusicMute", "unmute_music>OnMusicUnMute");
             mute = Add<MuteSound>();
         });
-        sfx.mute = true;
         Frame();
-        Assert.True(sound.SoundIsMuted && !music.MusicIsMuted && sound.GetComponent<Image>().sprite == b && music.GetComponent<Image>().sprite == null);
+        Assert.True(sfx.mute && !bgm.mute && sound.SoundIsMuted && !music.MusicIsMuted && sound.GetComponent<Image>().sprite == b && music.GetComponent<Image>().sprite == null);
 
         sound.SwitchSound();
         music.SwitchMusic();

@@ -245,14 +245,15 @@ public class FlightTests : EngineTest
             PlayerLoop.Frame(0.02f);
             Assert.Equal(default(Color), mat("Body").GetColor("_Color"));
             GlobalGameManager.CurrentVehicleConfig = new SkinConfigCollection { Configs = new[] {
-                new SkinConfig { TexturePath = "Skins/Red", BundleName = "Jet", MeshIndex = 0, ColorIndex = 1, Targets = new[] { "Body", "Wings" } },
+                new SkinConfig { TexturePath = "Skins/Red", BundleName = "Jet", MeshIndex = 0, ColorIndex = -1, Targets = new[] { "Wings" } },
+                new SkinConfig { TexturePath = "Skins/Red", BundleName = "Jet", MeshIndex = 0, ColorIndex = 1, Targets = new[] { "Body" } },
                 null,
                 new SkinConfig { TexturePath = "Skins/None", BundleName = "Jet", MeshIndex = 1, ColorIndex = 0, Targets = new[] { "Tail" } },
                 new SkinConfig { TexturePath = "", BundleName = "Jet", MeshIndex = 0, ColorIndex = 0, PartCategory = 3, Targets = new[] { "Trail" } } } };
             Application.LoadLevel(RaceLevel.Name);
             PlayerLoop.Frame(0.02f);
-            foreach (string n in new[] { "Body", "Wings" })
-                Assert.Equal(("Red", Color.green), (mat(n).GetTexture("_MainTex").name, mat(n).GetColor("_Color")));
+            Assert.Equal(("Red", Color.green), (mat("Body").GetTexture("_MainTex").name, mat("Body").GetColor("_Color")));
+            Assert.Equal(("Red", default(Color)), (mat("Wings").GetTexture("_MainTex").name, mat("Wings").GetColor("_Color")));
             Assert.Equal((null, Color.white), (mat("Tail").GetTexture("_MainTex"), mat("Tail").GetColor("_Color")));
             Assert.Equal(Color.red, GameObject.Find("Falcon/Trail").GetComponent<ParticleSystem>().startColor);
             Assert.Equal(default(Color), mat("Trail").GetColor("_Color"));

@@ -279,7 +279,7 @@ public class RaceTests : EngineTest
 
         (record, best, _, saved) = Race(RaceModes.SingleLap, 0, 42);
         Assert.False(record);
-        Assert.Equal("00:50:00", best);
+        Assert.Equal("00:45:00", best);
         Assert.Equal((5, 2), (saved.SingleLapRecords.Count, saved.SingleLapRank));
 
         (record, best, sign, saved) = Race(RaceModes.ThreeLap, 3, 30);
@@ -290,7 +290,7 @@ public class RaceTests : EngineTest
         Assert.True(Race(RaceModes.ThreeLap, 1, 50).Item1);
         (record, best, _, saved) = Race(RaceModes.ThreeLap, 1, 40);
         Assert.True(record);
-        Assert.Equal("02:00:00", best);
+        Assert.Equal("01:50:00", best);
         Assert.Equal(new[] { "01:40:00", "01:50:00", "02:00:00", "02:30:00", "03:00:00" }, saved.ThreeLapRecords);
         Assert.Equal((1, 5), (saved.ThreeLapRank, saved.SingleLapRecords.Count));
     }

@@ -171,6 +171,9 @@ public class VisualTests : EngineTest
         Near(V(2.5f, 2.5f, 1), next.transform.position);
         next.Stop();
         Near(V(5, 5, 5), next.transform.position);
+        next.Reverse();
+        Run(11, .1f);
+        Near(V(0, 0, -3), next.transform.position);
     }
 
     [Fact]
