@@ -79,6 +79,27 @@ public class CurvyTests : EngineTest
     }
 
     [Fact]
+    public void GroupsPlaceTrailingItemsAndATrailingGroupLeftOutKeepsEarlierSpots()
+    {
+        Generator(10, 20, 10, 40);
+        CGCloneGroup g = Group(0, 1, 2);
+        g.FirstRepeating = 1;
+        g.LastRepeating = 1;
+        CGSpot[] p = Spots();
+        Assert.Equal(new[] { 5f, 20, 35, 45, 60, 75, 85 }, X(p));
+        Assert.Equal(new[] { 0, 1, 2, 0, 1, 2, 0 }, p.Select(s => s.Index));
+        Group(0);
+        g = Group(3, 3);
+        g.LastRepeating = 1;
+        g.KeepTogether = true;
+        clone.FirstRepeating = 1;
+        clone.LastRepeating = 1;
+        p = Spots();
+        Assert.Equal(new[] { 5f, 20, 35 }, X(p));
+        Assert.Equal(new[] { 0, 1, 2 }, p.Select(s => s.Index));
+    }
+
+    [Fact]
     public void TrailingGroupsFollowTheRepeatsWithoutFitEnd()
     {
         Generator(30, 20, 25);

@@ -278,8 +278,7 @@ namespace FluffyUnderware.Curvy.Generator.Modules
         #region ##### Private Methods #####
         GroupSet addGroupItems(CGCloneGroup group, ref List<CGSpot> spots, ref float remainingLength, ref float currentDistance, bool calcLengthOnly = false)
         {
-            int curItemIndex;
-            CGBounds bounds;
+            List<CGSpot> placed = spots;
             int added = 0;
             // Each call draws the spacing values once, so both spaces stay fixed for this
             // placement.
@@ -302,10 +301,11 @@ namespace FluffyUnderware.Curvy.Generator.Modules
                 groupSet.Items = new List<int>();
                 groupSet.Distances = new List<float>();
             }
-            for (int i = 0; i < group.FirstRepeating; i++)
+            // Places the group's item idx; false once the group is out of space.
+            bool addItem(int idx)
             {
-                curItemIndex = group.Items[i].Index;
-                bounds = getItemBounds(curItemIndex);
+                int curItemIndex = group.Items[idx].Index;
+                CGBounds bounds = getItemBounds(curItemIndex);
                 if (bounds)
                 {
                     resultRemaining -= bounds.Depth;
@@ -318,10 +318,10 @@ namespace FluffyUnderware.Curvy.Generator.Modules
                             groupSet.Distances.Add(resultDist);
                         }
                         else
-                            spots.Add(getSpot(curItemIndex, ref group, ref bounds, resultDist));
+                            placed.Add(getSpot(curItemIndex, ref group, ref bounds, resultDist));
                         resultDist += bounds.Depth;
-                        // added counts across both item loops, so KeepTogether can remove every
-                        // spot this call has placed.
+                        // added counts across all three item loops, so KeepTogether can remove
+                        // every item this call has placed.
                         added++;
                     }
                     else
@@ -330,59 +330,33 @@ namespace FluffyUnderware.Curvy.Generator.Modules
                         if (group.KeepTogether && added > 0)
                         {
                             // Remove all previously added items
-                            spots.RemoveRange(spots.Count - added, added);
-                        }
-                        break;
-                    }
-                }
-            }
-
-            if (resultRemaining > 0)
-            {
-                for (int i = group.LastRepeating + 1; i < group.ItemCount; i++)
-                {
-                    curItemIndex = group.Items[i].Index;
-                    bounds = getItemBounds(curItemIndex);
-                }
-                if (resultRemaining > 0)
-                {
-                    int idx;
-                    // Each slot of the repeating range gets one item. In Row order it takes the
-                    // item at that index; otherwise it takes a random item for each slot.
-                    for (int i = group.FirstRepeating; i <= group.LastRepeating; i++)
-                    {
-                        idx = (group.RepeatingOrder == CGCloneRepeatingOrderEnum.Row) ? i : group.getRandomItemINTERNAL();
-                        curItemIndex = group.Items[idx].Index;
-                        bounds = getItemBounds(curItemIndex);
-                        if (bounds)
-                        {
-                            resultRemaining -= bounds.Depth;
-                            if (resultRemaining > 0)
+                            if (calcLengthOnly)
                             {
-                                if (calcLengthOnly)
-                                {
-                                    groupSet.Length += bounds.Depth;
-                                    groupSet.Items.Add(curItemIndex);
-                                    groupSet.Distances.Add(resultDist);
-                                }
-                                else
-                                    spots.Add(getSpot(curItemIndex, ref group, ref bounds, resultDist));
-                                resultDist += bounds.Depth;
-                                added++;
+                                groupSet.Items.Clear();
+                                groupSet.Distances.Clear();
                             }
                             else
-                            {
-                                // Out of Space!
-                                if (group.KeepTogether && added > 0)
-                                {
-                                    // Remove all previously added items
-                                    spots.RemoveRange(spots.Count - added, added);
-                                }
-                                break;
-                            }
+                                placed.RemoveRange(placed.Count - added, added);
                         }
+                        return false;
                     }
                 }
+                return true;
+            }
+            for (int i = 0; i < group.FirstRepeating; i++)
+                if (!addItem(i))
+                    break;
+            if (resultRemaining > 0)
+            {
+                // Each slot of the repeating range gets one item. In Row order it takes the
+                // item at that index; otherwise it takes a random item for each slot.
+                for (int i = group.FirstRepeating; i <= group.LastRepeating; i++)
+                    if (!addItem((group.RepeatingOrder == CGCloneRepeatingOrderEnum.Row) ? i : group.getRandomItemINTERNAL()))
+                        break;
+                if (resultRemaining > 0)
+                    for (int i = group.LastRepeating + 1; i < group.ItemCount; i++)
+                        if (!addItem(i))
+                            break;
             }
             // spaceAfter is subtracted even when the group ran out of space, which pushes
             // remainingLength further below zero.
