@@ -99,7 +99,7 @@ public class SkinnableParticleSystem : MonoBehaviour,ISkin,ISkinDataRetriever{
             return null;
         }
         currentMesh = index;
-        return Resources.Load(SkinDataBase.Inst.GetBundle(SkinBundle).ResourcePath + "/" + targetMesh, typeof(Mesh)) as Mesh;
+        return Resources.Load(SkinDataBase.Inst.GetBundle(SkinBundle).GetMeshFullPath(index), typeof(Mesh)) as Mesh;
     }
 
     /// <summary>

@@ -10,13 +10,13 @@ public class SkinTests : EngineTest
     {
         foreach (string f in files)
         {
-            string path = Path.Combine(DataFolder, "Skins", f);
+            string path = Path.Combine(DataFolder, "Resources/Skins", f);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             if (!f.EndsWith("/"))
                 File.WriteAllBytes(path, new byte[0]);
         }
         SkinDataBase db = ScriptableObject.CreateInstance<SkinDataBase>();
-        db.RootPath = DataFolder + "/Skins";
+        db.RootPath = DataFolder + "/Resources/Skins";
         db.UpdateData();
         return db;
     }
@@ -40,13 +40,17 @@ public class SkinTests : EngineTest
         Assert.Null(db.GetBundle("Tanks"));
 
         Assert.Equal("Skins/Jets/F16/jet", jets.GetMeshFullPath(f16));
-        Assert.Equal(DataFolder + "/Skins/Jets/F16/jet", jets.GetMeshFullPath(f16, SkinBundleData.PathType.Complete));
+        Assert.Equal(DataFolder + "/Resources/Skins/Jets/F16/jet", jets.GetMeshFullPath(f16, SkinBundleData.PathType.Complete));
         Assert.Equal("Skins/Jets/F16/Textures/camo", jets.GetTextureFullPath(f16, 0));
-        Assert.Equal(DataFolder + "/Skins/Jets/F16/Textures/camo.png",
+        Assert.Equal(DataFolder + "/Resources/Skins/Jets/F16/Textures/camo.png",
             jets.GetTextureFullPath(f16, 0, SkinBundleData.PathType.Complete, false));
         Assert.Equal("Skins/Jets/F16/Textures/Thumbs/camo", jets.GetTextureThumbsFullPath(f16, 0));
         Assert.Equal("Skins/Jets/F16/Textures/Thumbs/camo.png", jets.GetTextureThumbsFullPath(f16, 0, stripExtention: false));
         Assert.Equal("Skins/Jets/F16/thumb", jets.GetMeshThumb(f16));
+        PlayerLoop.AssetsPath = DataFolder;
+        SkinnableParticleSystem trail = PlayerLoop.Prefab("Trail").AddComponent<SkinnableParticleSystem>();
+        trail.SkinBundle = "Jets";
+        Assert.NotNull(trail.GetMesh(f16));
     }
 
     [Fact]
