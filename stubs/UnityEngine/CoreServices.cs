@@ -43,9 +43,10 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
+        /// FNV-1a of the machine name: the same on every launch, unlike string.GetHashCode.
         public static string deviceUniqueIdentifier
         {
-            get { return ((uint)Environment.MachineName.GetHashCode()).ToString("x8"); }
+            get { uint h = 2166136261; foreach (char c in Environment.MachineName) h = (h ^ c) * 16777619; return h.ToString("x8"); }
         }
     }
 
