@@ -42,7 +42,7 @@ public class ControlChanger : MonoBehaviour
     void OnDrawGizmos()
     {
         collb = GetComponent<BoxCollider>();
-        if (GetComponent<Collider>() != null)
+        if (collb != null)
         {
             Gizmos.matrix = Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one);
 

@@ -51,7 +51,7 @@ public class RaceTrackProcessor : MonoBehaviour
         {
             int index = currentSegment + 1 < Segments.Length ? currentSegment+1 : 0;
             C.B = Segments[index].transform.GetChild(2).gameObject;
-            C.SplineA = Segments[index].transform.Find("Trajectory").GetComponent<CurvySpline>();
+            C.SplineB = Segments[index].transform.Find("Trajectory").GetComponent<CurvySpline>();
         }
         LastTF = currentSpline.GetNearestPointTF(target.transform.position);        
         Dispatcher.The.dispatch("game_next_segment", C);

@@ -128,13 +128,19 @@ public class FlightTests : EngineTest
     [Fact]
     public void TrackHandsOnSegmentsInTurnKeepsThePlaneNearAndEndsOnTheFinishPath()
     {
-        Rec rec = null;
-        Transform p = Level(() => RaceLevel.Listen((rec = new GameObject("Rec").AddComponent<Rec>()).gameObject, null,
-            EventListener.DispatcherName.Dispatcher, "game_on_next_path>On", "plane_out_bound>On"));
+        Rec rec = null, seg = null;
+        Transform p = Level(() =>
+        {
+            RaceLevel.Listen((rec = new GameObject("Rec").AddComponent<Rec>()).gameObject, null,
+                EventListener.DispatcherName.Dispatcher, "game_on_next_path>On", "plane_out_bound>On");
+            RaceLevel.Listen((seg = new GameObject("Seg").AddComponent<Rec>()).gameObject, null, EventListener.DispatcherName.Dispatcher, "game_next_segment>On");
+        });
         GameObject.Find("SplineFollow").GetComponent<LimitRadius>().Radius = 1000;
         PlayerLoop.Frames(2, 0.02f);
         GameObject.Find("Checkpoints").SetActive(false);
         Assert.InRange(p.position.z, -20.5f, -19.5f);
+        Couple first = (Couple)seg.Got[0];
+        Assert.Equal((Path("Segments/Segment0"), Path("Segments/Segment1")), (first.SplineA, first.SplineB));
         foreach (float a in new float[] { 95, 185, 275, 365 })
         {
             p.position = RaceLevel.At(a);
