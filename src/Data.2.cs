@@ -22,7 +22,7 @@ public class Data
         if (File.Exists(Application.persistentDataPath + "/" + level + ".dat"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/" + level + ".dat", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/" + level + ".dat", FileMode.Open);
             lvlData = (LD)bf.Deserialize(file);
             file.Close();
         }
@@ -59,7 +59,7 @@ public class Data
         if (File.Exists(Application.persistentDataPath + "/" + fileName + ".dat"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/" + fileName + ".dat", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/" + fileName + ".dat", FileMode.Open);
             obj = (T)bf.Deserialize(file);
             file.Close();
         }
@@ -79,7 +79,7 @@ public class Data
         if (File.Exists(Application.persistentDataPath + "/PlayerProfile.dat"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/PlayerProfile.dat", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/PlayerProfile.dat", FileMode.Open);
             profile = (PlayerProfile)bf.Deserialize(file);
             file.Close();
         }

@@ -49,9 +49,9 @@ public class NativeNotificationListener : MonoBehaviour
     /// <param name="notification">Notification.</param>
     void OnNotificationClicked(Dictionary<string, string> notification)
     {
-        // Both fields are read with the indexer, so a payload without "action", or without
-        // "actioninfo" for a known action, throws KeyNotFoundException. Any other action value is
-        // ignored.
+        // A payload without "action" or "actioninfo", or with any other action value, is ignored.
+        if (!notification.ContainsKey("action") || !notification.ContainsKey("actioninfo"))
+            return;
         if (notification["action"] == "opengame")
         {
             // The id is escaped so spaces or & stay inside the id parameter, e.g. "a b&c" becomes

@@ -101,7 +101,8 @@ public class ShowMediatedAdOnLoad : MonoBehaviour, IShowAd
         
         // error makes OnClose skip the close callback, so a failure raises only OnFailCallBack.
         error = true;
-        OnFailCallBack();
+        if (OnFailCallBack != null)
+            OnFailCallBack();
         OnClose();
     }
 
@@ -133,7 +134,7 @@ public class ShowMediatedAdOnLoad : MonoBehaviour, IShowAd
 				break;
         }
 
-        if (!error)
+        if (!error && OnCloseCallBack != null)
         {
             OnCloseCallBack();
         }
@@ -184,7 +185,8 @@ public class ShowMediatedAdOnLoad : MonoBehaviour, IShowAd
     }
     public void InvokeClose()
     {
-        OnCloseCallBack();
+        if (OnCloseCallBack != null)
+            OnCloseCallBack();
     }
 
    

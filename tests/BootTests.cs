@@ -138,6 +138,19 @@ public class BootTests : EngineTest
         PlayerLoop.Frames(60);
         Assert.Equal("Hub", Application.loadedLevelName);
         Assert.False(AdmobAd.Instance().IsEnabled);
+        ls.GetComponent<ShowMediatedAdOnLoad>().Show();
+        PlayerLoop.Frames(200);
+    }
+
+    [Fact]
+    public void FakeLoadWithoutAnAdClosesTheOverlay()
+    {
+        LoadingScreen ls = Make("Loading", typeof(LoadingScreen)).GetComponent<LoadingScreen>();
+        ls.OverLay = RaceLevel.Child(ls.gameObject, "Overlay", Vector3.zero);
+        ls.BlackOverLay = RaceLevel.Child(ls.gameObject, "Black", Vector3.zero);
+        ls.LoadFake(null);
+        PlayerLoop.Frames(100);
+        Assert.False(ls.OverLay.activeSelf || ls.BlackOverLay.activeSelf);
     }
 
     [Fact]

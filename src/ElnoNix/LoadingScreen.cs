@@ -184,7 +184,10 @@ namespace ElnoNix {
                 {
                     isFakeLoading = false;
                     BlackOverLay.SetActive(true);
-                    ad.Show();
+                    if (ad != null)
+                        ad.Show();
+                    else
+                        SafetyClose();
                 }
             }
             else
