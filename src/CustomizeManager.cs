@@ -128,6 +128,9 @@ public class CustomizeManager : MonoBehaviour
         }
         // Zero or negative health means destroyed: repair becomes mandatory and the next button is
         // not re-enabled until OnRepairComplete.
+        // A pulse left from the previous vehicle is stopped; a destroyed vehicle starts its own.
+        DG.Tweening.DOTween.Kill("Repair", true);
+        RepairButton.GetComponent<Image>().color = Color.white;
         if (h.Data.Current <= 0)
         {
             //Vehicle has been destroyed
@@ -253,12 +256,13 @@ public class CustomizeManager : MonoBehaviour
             data = customizer.GetDataRetriever();
             meta.ChangeBundle(data.BundleName);
         }
-        // The size tween yoyos twice; Transition runs from OnStepComplete, i.e. when the panel is
-        // at panelSize, hiding the content swap.
+        // The size tween yoyos twice; Transition runs from the first OnStepComplete, i.e. when the
+        // panel is at panelSize, hiding the content swap.
         if (UseTransition && !trigger)
         {
             RectTransform t    = PanelHolder.GetComponent<RectTransform>();
-            t.DOSizeDelta(panelSize, 0.3f).SetLoops(2, LoopType.Yoyo).OnStepComplete(OnTweenTransition).SetEase(Ease.OutCubic);
+            bool swapped = false;
+            t.DOSizeDelta(panelSize, 0.3f).SetLoops(2, LoopType.Yoyo).OnStepComplete(() => { if (!swapped) OnTweenTransition(); swapped = true; }).SetEase(Ease.OutCubic);
         }
         else
         {
@@ -283,7 +287,8 @@ public class CustomizeManager : MonoBehaviour
         if (UseTransition)
         {
             RectTransform t = PanelHolder.GetComponent<RectTransform>();
-            t.DOSizeDelta(panelSize, 0.3f).SetLoops(2, LoopType.Yoyo).OnStepComplete(OnTweenTransition).SetEase(Ease.OutCubic);
+            bool swapped = false;
+            t.DOSizeDelta(panelSize, 0.3f).SetLoops(2, LoopType.Yoyo).OnStepComplete(() => { if (!swapped) OnTweenTransition(); swapped = true; }).SetEase(Ease.OutCubic);
         }
         else
         {
@@ -466,7 +471,7 @@ public class CustomizeManager : MonoBehaviour
                 }
 
                 // Item 0 is always shown unlocked regardless of the stored bool.
-                p.lockGraphic.SetActive(i == 0 ? false : !table.Colors[0].Bools[i]);
+                p.lockGraphic.SetActive(i == 0 ? false : !table.Colors[0].Bools[i] && !meta.GetColorMeta(i).unlocked);
                 bool isPurchased = table.Colors[0].Bools[i];
                 // isPurchased is captured at build time; OnPurchaseItem rebinds the listener with
                 // true after a purchase.
@@ -530,7 +535,7 @@ public class CustomizeManager : MonoBehaviour
                             table.Textures[0].Bools = new bool[names.Count];
                         }
 
-                        p.lockGraphic.SetActive(i == 0 ? false : !table.Textures[0].Bools[i]);
+                        p.lockGraphic.SetActive(i == 0 ? false : !table.Textures[0].Bools[i] && !meta.GetTextureMeta(i).unlocked);
                         bool isPurchased = table.Textures[0].Bools[i];
                         b.onClick.AddListener(() => OnPurchableClick(table.Textures[0].Bools,p,isPurchased));
 

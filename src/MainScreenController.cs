@@ -55,7 +55,7 @@ public class MainScreenController : MonoBehaviour {
 
             case ID_Hangar:
                 VehicleSelectScreen.SetActive(true);
-                currentScreen.SetActive(false);
+                currentScreen.SetActive(currentScreen == VehicleSelectScreen ? true : false);
 
                 currentScreen = VehicleSelectScreen;
                 break;
@@ -63,7 +63,7 @@ public class MainScreenController : MonoBehaviour {
             case ID_LevelSelect:
                 LevelSelectScreen.SetActive(true);
 
-                currentScreen.SetActive(false);
+                currentScreen.SetActive(currentScreen == LevelSelectScreen ? true : false);
 
                 currentScreen = LevelSelectScreen;
                 break;

@@ -18,9 +18,9 @@ public class ShowRateDialogue : MonoBehaviour {
         {
             if (!PlayerPrefs.HasKey("DateTime"))
             {
-                PlayerPrefs.SetInt("DateTime", System.DateTime.Now.DayOfYear);
+                PlayerPrefs.SetInt("DateTime", (int)(System.DateTime.Now.Ticks / System.TimeSpan.TicksPerDay));
             }
-            else if ((System.DateTime.Now.DayOfYear - PlayerPrefs.GetInt("DateTime")) > 1)
+            else if (((int)(System.DateTime.Now.Ticks / System.TimeSpan.TicksPerDay) - PlayerPrefs.GetInt("DateTime")) > 1)
             {
                 PlayerPrefs.SetInt("CancelRate", 0);
             }
@@ -70,7 +70,7 @@ public class ShowRateDialogue : MonoBehaviour {
     {
         // Suppresses the prompt until Start sees more than one day since the saved DateTime.
         PlayerPrefs.SetInt("CancelRate", 1);
-        PlayerPrefs.SetInt("DateTime", System.DateTime.Now.DayOfYear);
+        PlayerPrefs.SetInt("DateTime", (int)(System.DateTime.Now.Ticks / System.TimeSpan.TicksPerDay));
         if (GroupParent)
         {
             GroupParent.GetComponent<CanvasGroup>().interactable = true;

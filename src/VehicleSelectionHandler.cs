@@ -263,7 +263,7 @@ public class VehicleSelectionHandler : MonoBehaviour
         {
             GameObject obj = Vehicles[i];
             obj.transform.localScale = new Vector3(Scalar, Scalar, Scalar);
-            obj.transform.position += new Vector3(1500, Pivot.position.y, obj.transform.position.z);
+            obj.transform.position = new Vector3(1500, Pivot.position.y, obj.transform.position.z);
         }
 
         currentVehicle.transform.localScale = new Vector3(Scalar, Scalar, Scalar);

@@ -339,24 +339,27 @@ public class HubTests : EngineTest
     {
         PlayerPrefs.SetInt("IsFirstPlay", 0);
         Skins();
+        SkinDataBase.Inst.GetBundle("Body").ColorMeta[0].PMeta[2].unlocked = true;
         Hub();
         PlayerLoop.Frames(5);
         cm.ShowNextOptions(-1);
-        PlayerLoop.Frames(50);
+        PlayerLoop.Frames(20);
         Assert.False(cm.MainButtonHolder.activeSelf);
-        Assert.Equal(new[] { false, true, true }, Locks(cm.PaletteColorCanvas));
+        Assert.Equal(new[] { false, true, false }, Locks(cm.PaletteColorCanvas));
         Assert.Equal(new[] { false, true }, Locks(cm.PaletteCanvas));
 
         Click(cm.PaletteColorCanvas.transform.GetChild(1));
         Assert.Equal(Color.red, Body(sel.Vehicles[0]).GetColor("_Color"));
         Assert.Equal("$300", cm.PurchasePanelR.transform.Find("Price").GetComponent<Text>().text);
+        PlayerLoop.Frames(30);
+        Assert.True(cm.PurchasePanelR.activeSelf);
         cm.NotifyOnLock();
         PlayerLoop.Frames(50);
         Assert.False(cm.MainButtonHolder.activeSelf);
 
         Click(cm.PurchasePanelR.transform.Find("Purchase"));
         Assert.Equal(200, Data.LoadProgress().Cash);
-        Assert.Equal(new[] { false, false, true }, Locks(cm.PaletteColorCanvas));
+        Assert.Equal(new[] { false, false, false }, Locks(cm.PaletteColorCanvas));
         cm.NotifyOnLock();
         PlayerLoop.Frames(50);
         Assert.True(cm.MainButtonHolder.activeSelf);
@@ -368,7 +371,7 @@ public class HubTests : EngineTest
         Assert.Equal("m", sel.Vehicles[0].GetComponentInChildren<MeshFilter>().mesh.name);
         cm.ShowNextOptions(-1);
         PlayerLoop.Frames(50);
-        Assert.Equal(new[] { false, false, true }, Locks(cm.PaletteColorCanvas));
+        Assert.Equal(new[] { false, false, false }, Locks(cm.PaletteColorCanvas));
     }
 
     [Fact]

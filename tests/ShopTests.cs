@@ -319,7 +319,7 @@ public class ShopTests : EngineTest
             Assert.Equal("0000001", Starts(7));
             Shown().OnCancelClicked();
             Assert.Equal("00000000", Starts(8));
-            PlayerPrefs.SetInt("DateTime", DateTime.Now.DayOfYear - 2);
+            PlayerPrefs.SetInt("DateTime", PlayerPrefs.GetInt("DateTime") - 2);
         }
         Assert.Equal("0000001", Starts(7));
         Shown().OnConfirmClicked();
