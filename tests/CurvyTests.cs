@@ -100,15 +100,20 @@ public class CurvyTests : EngineTest
     }
 
     [Fact]
-    public void TrailingGroupsFollowTheRepeatsWithoutFitEnd()
+    public void TrailingAndEmptyGroupsFollowTheRepeatsAndNoRepeatDepthPlacesNothing()
     {
         Generator(30, 20, 25);
         Group(0);
         Group(1);
         Group(2);
+        Group();
         clone.FirstRepeating = 1;
         clone.LastRepeating = 1;
         Assert.Equal(new[] { 15f, 40, 60, 82.5f }, X(Spots()));
+        clone.Groups[1].Items[0].Index = 9;
+        var t = System.Threading.Tasks.Task.Run(Spots);
+        Assert.True(t.Wait(5000));
+        Assert.Empty(t.Result);
     }
 
     [Fact]
@@ -124,6 +129,7 @@ public class CurvyTests : EngineTest
         g.FirstRepeating = 1;
         g.LastRepeating = 9;
         clone.LastRepeating = 1;
+        Group().RepeatingOrder = CGCloneRepeatingOrderEnum.Random;
         Assert.Equal(2, g.LastRepeating);
         Assert.Equal(new[] { 1, 3, 3, 1, 3, 3, 1, 3, 3 }, Spots().Select(s => s.Index));
     }

@@ -77,6 +77,9 @@ namespace FluffyUnderware.Curvy.Generator
             // The region is normalized before it is clamped to valid item indices.
             m_RepeatingItems.MakePositive();
             m_RepeatingItems.Clamp(0, ItemCount - 1);
+            // Without items that leaves -1..-1; 0..-1 is empty, so no loop reads an item.
+            if (ItemCount == 0)
+                m_RepeatingItems.From = 0;
             // The bag is reused between preparations; clearing drops the entries added last time.
             if (mItemBag == null)
                 mItemBag = new WeightedRandom<int>(0);

@@ -427,8 +427,9 @@ namespace FluffyUnderware.Curvy.Generator.Modules
             for (int i = 0; i < Groups.Count; i++)
             {
                 Groups[i].PrepareINTERNAL();
-                // Refresh places nothing unless at least one group has a positive minimum depth.
-                mGroupsHaveDepth |= getMinGroupDepth(Groups[i]) > 0;
+                // Refresh places nothing unless at least one repeating group has a positive
+                // minimum depth, since only those end the repeat loops.
+                mGroupsHaveDepth |= i >= FirstRepeating && i <= LastRepeating && getMinGroupDepth(Groups[i]) > 0;
             }
         }
 
