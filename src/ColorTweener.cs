@@ -19,7 +19,11 @@ public class ColorTweener : MonoBehaviour {
         img = GetComponent(typeof(MaskableGraphic)) as MaskableGraphic;
         img.color = From;
         // Yoyo plays From to To and back forever; otherwise the tween runs once.
-        DOTween.To(() => img.color, (x) => img.color = x, To, Speed).SetLoops(Yoyo ? -1 : 1, LoopType.Yoyo).SetEase(EaseType);
+        DOTween.To(() => img.color, (x) => img.color = x, To, Speed).SetLoops(Yoyo ? -1 : 1, LoopType.Yoyo).SetEase(EaseType).SetId(this);
+    }
+    void OnDestroy()
+    {
+        DOTween.Kill(this);
     }
     void OnValidate()
     {

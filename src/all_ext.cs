@@ -381,10 +381,10 @@ public class ImageParticle : UnityEngine.MonoBehaviour
 				ToPosition += new UnityEngine.Vector3(MoveDistance, 0, 0);
 				break;
 			case ImageTweenDirection.Up:
-				ToPosition += new UnityEngine.Vector3(0, -MoveDistance, 0);
+				ToPosition += new UnityEngine.Vector3(0, MoveDistance, 0);
 				break;
 			case ImageTweenDirection.Down:
-				ToPosition += new UnityEngine.Vector3(0, MoveDistance, 0);
+				ToPosition += new UnityEngine.Vector3(0, -MoveDistance, 0);
 				break;
 			// Unknown directions move left.
 			default:
@@ -458,7 +458,7 @@ public class ImageParticleEmitter : UnityEngine.MonoBehaviour
 			// The position is in local space within the bounds, by default x in [-250, 250] and y
 			// in [-350, 350].
 			img.gameObject.transform.localPosition = new UnityEngine.Vector3(UnityEngine.Random.Range(MinWidthBound, MaxWidthBound), UnityEngine.Random.Range(MinHeightBound, MaxHeightBound), 0f);
-			img.Begin(Sprites[(int)(UnityEngine.Random.value * Sprites.Length)], OnParticleComplete);
+			img.Begin(Sprites[UnityEngine.Random.Range(0, Sprites.Length)], OnParticleComplete);
 		}
 	}
 	void OnParticleComplete(ImageParticle img)
@@ -677,7 +677,7 @@ public class TweenTo : UnityEngine.MonoBehaviour
 				if (ToCurrentPosition)
 				{
 					To = child.position;
-					child.localPosition = new UnityEngine.Vector3(PreserveX ? child.localPosition.x : (Position + Parent - position).x, PreserveY ? child.localPosition.y : (Position + Parent - position).y, PreserveZ ? child.localPosition.z : (Position + Parent - position).z);
+					child.position = new UnityEngine.Vector3(PreserveX ? child.position.x : (Position + position - Parent).x, PreserveY ? child.position.y : (Position + position - Parent).y, PreserveZ ? child.position.z : (Position + position - Parent).z);
 				}
 				else
 				{
@@ -731,9 +731,10 @@ public class TweenTo : UnityEngine.MonoBehaviour
 			else
 			{
 				To = Position;
-				To.x = PreserveX ? Position.x : To.x;
-				To.y = PreserveY ? Position.y : To.y;
-				To.z = PreserveZ ? Position.z : To.z;
+				UnityEngine.Vector3 current = local ? trans.localPosition : trans.position;
+				To.x = PreserveX ? current.x : To.x;
+				To.y = PreserveY ? current.y : To.y;
+				To.z = PreserveZ ? current.z : To.z;
 			}
 			if (local)
 				tween = DOTween.To(() => trans.localPosition, x => trans.localPosition = x, To, Duration).SetDelay(Delay).OnComplete(OnComplete);

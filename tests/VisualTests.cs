@@ -136,10 +136,17 @@ public class VisualTests : EngineTest
     [Fact]
     public void TweenToFallsOffChildrenThenPlaysNextReversesAndStops()
     {
-        TweenTo row = null, next = null;
-        Transform[] kids = new Transform[3];
+        TweenTo row = null, next = null, back = null, keep = null;
+        Transform[] kids = new Transform[3], backKids = new Transform[3];
         PlayerLoop.Build(() =>
         {
+            back = Add<TweenTo>("Back");
+            back.TweenChildren = back.ToCurrentPosition = true;
+            back.Position = V(0, 10);
+            keep = Add<TweenTo>("Keep");
+            keep.transform.position = V(1, 0);
+            keep.Position = V(5, 5, 5);
+            keep.PreserveX = true;
             next = Add<TweenTo>("Next");
             next.transform.position = V(0, 0, -3);
             next.PlayOnStart = false;
@@ -151,10 +158,15 @@ public class VisualTests : EngineTest
             row.FallOffStrength = .5f;
             row.NextTween = next;
             for (int i = 0; i < 3; i++)
+            {
                 (kids[i] = Kid<Transform>(row, "K" + i)).position = V(2 * i, 0);
+                (backKids[i] = Kid<Transform>(back, "B" + i)).position = V(2 * i, 0);
+            }
         });
 
         Run(10, .1f);
+        Near(V(4, 10), backKids[2].position);
+        Near(V(1, 5, 5), keep.transform.position);
         Near(V(0, 10), kids[0].position);
         Near(V(2, 5), kids[1].position);
         Near(V(4, 0), kids[2].position);
@@ -281,6 +293,12 @@ public class VisualTests : EngineTest
         Assert.Equal(2, t.childCount);
         Assert.True(t.GetChild(1).gameObject.activeSelf);
         Near(V(12.5f, 0), t.GetChild(1).localPosition);
+        ImageParticle up = Add<ImageParticle>("Up", typeof(Image));
+        up.MoveDistance = 100;
+        up.Direction = ImageTweenDirection.Up;
+        up.Begin(null, p => { });
+        Run(3);
+        Assert.True(up.transform.localPosition.y > 0);
     }
 
     [Fact]
