@@ -1,133 +1,99 @@
 using UnityEngine;
-using System;
-using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.IO;
 using System.IO.Compression;
 
+//serialize and save data
+//and helper classes
 
-
-
-//table for checking whether player has unlocked the vehicle
-[Serializable]
-public class VehicleUnlock
+public class Data
 {
-	public Dictionary<string,bool> table = new Dictionary<string, bool>();
-}
+    public static void SaveLevelData(string level, LD lvlData)
+    {
+        BinaryFormatter bf = new BinaryFormatter();
+        FileStream file = File.Create(Application.persistentDataPath + "/" + level + ".dat");
+        bf.Serialize(file, lvlData);
+        file.Close();
+    }
+
+    public static LD LoadLevelData(string level)
+    {
+        LD lvlData = null;
+        if (File.Exists(Application.persistentDataPath + "/" + level + ".dat"))
+        {
+            BinaryFormatter bf = new BinaryFormatter();
+            using FileStream file = File.Open(Application.persistentDataPath + "/" + level + ".dat", FileMode.Open);
+            lvlData = (LD)bf.Deserialize(file);
+            file.Close();
+        }
+        if (lvlData == null)
+        {
+            return null;
+        }
+        else
+        {
+            return lvlData;
+        }
+    }
 
 
+    public static void SaveProgress(PlayerProfile profile)
+    {
+        BinaryFormatter bf = new BinaryFormatter();
+        FileStream file = File.Create(Application.persistentDataPath + "/PlayerProfile.dat");
+        bf.Serialize(file, profile);
+        file.Close();
+    }
+
+    public static void SaveObject(object obj, string fileName)
+    {
+        BinaryFormatter bf = new BinaryFormatter();
+        FileStream file = File.Create(Application.persistentDataPath + "/" + fileName + ".dat");
+        bf.Serialize(file, obj);
+        file.Close();
+    }
+
+    public static T LoadObject<T>(string fileName)
+    {
+        T obj = default(T);
+        if (File.Exists(Application.persistentDataPath + "/" + fileName + ".dat"))
+        {
+            BinaryFormatter bf = new BinaryFormatter();
+            using FileStream file = File.Open(Application.persistentDataPath + "/" + fileName + ".dat", FileMode.Open);
+            obj = (T)bf.Deserialize(file);
+            file.Close();
+        }
+        if (obj == null)
+        {
+            return default(T);
+        }
+        else
+        {
+            return obj;
+        }
+    }
+
+    public static PlayerProfile LoadProgress()
+    {
+        PlayerProfile profile = null;
+        if (File.Exists(Application.persistentDataPath + "/PlayerProfile.dat"))
+        {
+            BinaryFormatter bf = new BinaryFormatter();
+            using FileStream file = File.Open(Application.persistentDataPath + "/PlayerProfile.dat", FileMode.Open);
+            profile = (PlayerProfile)bf.Deserialize(file);
+            file.Close();
+        }
+        return profile;
+    }
 
 
-//player profile data
-[Serializable]
-public class PlayerProfile
-{
-    public string Name = string.Empty;
-    public int Cash = 500;
-    public int Fuel = 10;
-    public float TotalDistanceFlown = 0.0f;
-    public float TotalPlayTime = 0.0f;
-    public Gender Sex = Gender.UNKNOWN;
-}
+    public static void DeleteAllFiles()
+    {
+        DirectoryInfo info = new DirectoryInfo(Application.persistentDataPath);
+        foreach (FileInfo file in info.GetFiles())
+        {
+            file.Delete();
+        }
+    }
 
-
-public class LevelData : MonoBehaviour
-{
-    public LD data;
-}
-
-[Serializable]
-public class LD
-{
-    public string LevelName;
-    public bool IsUnlocked;
-    public int SingleLapRank = 99;
-    public int ThreeLapRank = 99;
-    public List<string> SingleLapRecords;
-    public List<string> ThreeLapRecords;
-}
-
-
-
-
-
-
-
-//manage level  - save and allows disc to write files, load from them
-//contains table of past records and information about unlocked levels
-[RequireComponent(typeof(LevelData))]
-public class LevelDataManager : MonoBehaviour {
- 
-	private LevelData ldata;
-	private Timer timer;
-	private RaceMode RaceMode;
-	
-	void Awake()
-	{
-		ldata = GetComponent<LevelData>();
-		timer = GetComponent<Timer>();
-        RaceMode = GetComponent<RaceMode>();
-		LoadData(); //check if there's save data for this level
-	}
-	
-	void OnFinish()
-	{
-		CompareTime(timer.GetTimeStamp());
-		SaveData();
-	}
-	
-	
-	public void LoadData()
-	{
-		LD ld = Data.LoadLevelData(Application.loadedLevelName);
-		if(ld != null)
-		{
-			ldata.data.LevelName = ld.LevelName;
-			ldata.data.IsUnlocked = ld.IsUnlocked;
-			ldata.data.SingleLapRecords = ld.SingleLapRecords;
-			ldata.data.ThreeLapRecords = ld.ThreeLapRecords;
-			ldata.data.ThreeLapRank = ld.ThreeLapRank;
-			ldata.data.SingleLapRank = ld.SingleLapRank;
-		}
-	}
-	
-	public void SaveData()
-	{
-		Data.SaveLevelData(Application.loadedLevelName,ldata.data); //save the data to the folder at a designated level name
-	}
-	
-	public void CompareTime(string time)
-	{
-		if(RaceMode.single)
-		{
-		 	int RankPosition = ProcessRecords(time, ldata.data.SingleLapRecords);
-     
-			if(ldata.data.SingleLapRank > RankPosition || (ldata.data.SingleLapRank == 1 && RankPosition == 1))
-			{
-				ldata.data.SingleLapRank = RankPosition;
-				Dispatcher.The.dispatch("game_new_record");
-			}
-		}
-	 	else
-		{
-			int RankPosition = ProcessRecords(time, ldata.data.ThreeLapRecords);
-			if(ldata.data.ThreeLapRank > RankPosition || (ldata.data.ThreeLapRank == 1 && RankPosition == 1))
-			{
-				ldata.data.ThreeLapRank = RankPosition;				
-				Dispatcher.The.dispatch("game_new_record");
-			}
-		}
-	}
-	
-	private int ProcessRecords(string time, List<string> records)
-	{
-		for(int i = 0; i < records.Count; i++)
-		{
-			if(timer.CompareTime(time, records[i]) == TimeRecordStat.FASTER)
-			{
-				records.Insert(i,time);
-				return (i + 1);
-			}
-		}
-		return 99;
-	}
 }
