@@ -9,13 +9,13 @@ public class AirCraftParticleSkinner : SkinnableParticleSystem
     {
         //its particles, for different types of vehicles, the difference will stem from particle materials for now
         //so there needs to be some predefined id, in this case there's just one type for the particle system
-        id = 3;
+        id = (int)PlaneSkinType.Trail;
     }
 
     protected override void Awake()
     {
         base.Awake();
         //same as onvalidate
-        id = 3;
+        id = (int)PlaneSkinType.Trail;
     }
 }

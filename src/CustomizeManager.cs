@@ -159,7 +159,7 @@ public class CustomizeManager : MonoBehaviour
     {
         if (CanRepair)
         {
-            ShowRewardAd.Show(2);
+            ShowRewardAd.Show((int)Reward.REPAIR);
         }
     }
     /// <summary>
@@ -245,7 +245,7 @@ public class CustomizeManager : MonoBehaviour
         currentView++;
         // Past PartSelection the view counter is stepped back after transitioning, so
         // Customization is shown without the counter leaving its range.
-        bool trigger = (int)currentView > 1;
+        bool trigger = currentView > MenuView.PartSelection;
         PurchasePanelL.SetActive(false);
         PurchasePanelR.SetActive(false);
         // Reverts any locked texture or colour still previewed before switching parts.

@@ -12,7 +12,7 @@ public class EventSign : MonoBehaviour
 	{
 		Title.text = Application.loadedLevelName;
 		
-		if((int)GlobalGameManager.mode == 0)
+		if(GlobalGameManager.mode == RaceModes.SingleLap)
 		{
 			EventName.text = "<color=blue>1</color> Lap Event";
 		}

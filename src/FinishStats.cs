@@ -158,8 +158,8 @@ public class FinishStats : MonoBehaviour {
     }
 
     public void ExitToHanger() {
-        // Tells MainScreenController to open the hangar screen (ID 1) on arrival.
-        GlobalGameManager.ReturnScreen = 1;
+        // Tells MainScreenController to open the hangar screen on arrival.
+        GlobalGameManager.ReturnScreen = MainScreenController.ID_Hangar;
         if (LoadingScreen.Instance) {
             LoadingScreen.Instance.Load("MainHub");
         } else {

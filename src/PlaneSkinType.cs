@@ -1,5 +1,5 @@
 /// <summary>
-/// The part types of an aircraft; 3 is the particle trail (AirCraftParticleSkinner).
+/// The part types of an aircraft; Trail is the particle system (AirCraftParticleSkinner).
 /// </summary>
 public enum PlaneSkinType
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// What a watched rewarded video gives; ShowRewardAd.Show(2) asks for a repair.
+/// What a watched rewarded video gives; ShowRewardAd.Show takes it as an int.
 /// </summary>
 public enum Reward
 {

@@ -46,7 +46,7 @@ public class ShowExitDialogue : MonoBehaviour {
         }
 
         // Set before the load begins so MainHub can read it when it starts.
-        GlobalGameManager.ReturnScreen = 1;
+        GlobalGameManager.ReturnScreen = MainScreenController.ID_Hangar;
         if (LoadingScreen.Instance)
         {
             LoadingScreen.Instance.Load("MainHub");

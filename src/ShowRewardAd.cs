@@ -15,7 +15,7 @@ public class ShowRewardAd : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes the Reward as an int, as CustomizeManager calls Show(2) for a repair.
+    /// Takes the Reward as an int.
     /// </summary>
     public void Show(int reward)
     {

@@ -42,8 +42,8 @@ public class SkinConfigLoader : MonoBehaviour
                 }
                 else color = Color.white;
 
-                // Part category 3 is coloured through its ParticleSystem instead of the material.
-                if (cfg.PartCategory == 3)
+                // The trail part is coloured through its ParticleSystem instead of the material.
+                if (cfg.PartCategory == (int)PlaneSkinType.Trail)
                 {
                     r.GetComponent<ParticleSystem>().startColor = color;
                 }
