@@ -34,7 +34,7 @@ public class LevelManager : MonoBehaviour {
 		levelSelect.levels = new LevelSelectContainer[Levels.Length]; //get the length of the Levels and make the size of LevelSelectContainer[]
 		for(int i = 0; i < Levels.Length; i++)
 		{
-			GameObject l = Instantiate(LevelContainer) as GameObject;
+			GameObject l = Instantiate(LevelContainer);
 			LevelSelectContainer lcon = l.GetComponent<LevelSelectContainer>();
 			l.transform.SetParent(Canvas.transform,false);
 			if(lcon.BG == null)

@@ -7,7 +7,7 @@ public class PlayerSetup : MonoBehaviour {
         if (GlobalGameManager.Instance!=null) {
             // The spawn point is the first child of the StartingPath object; the vehicle faces it.
             var playerDp = GameObject.FindGameObjectWithTag("StartingPath").transform.GetChild(0);
-            var player = Instantiate(GlobalGameManager.Instance.Vehicles[GlobalGameManager.LastSelectedVehicle]) as GameObject;
+            var player = Instantiate(GlobalGameManager.Instance.Vehicles[GlobalGameManager.LastSelectedVehicle]);
             // Strips Unity's "(Clone)" suffix so name-based lookups match the prefab name.
             player.name = player.name.Split('(').First();
             var follow = GameObject.Find("SplineFollow");

@@ -11,7 +11,7 @@ public class ProfileDelete : MonoBehaviour {
 	/// Shows a confirmation dialogue; nothing is deleted until it is confirmed.
 	/// </summary>
 	public void OnDelete () {
-       inst = Instantiate(confirmDialogue) as GameObject;
+       inst = Instantiate(confirmDialogue);
        var confirmD = inst.GetComponent<ConfirmDialogue>();
        // false keeps local layout values so the UI sits correctly under the parent.
        inst.transform.SetParent(gameObject.transform.parent,false);

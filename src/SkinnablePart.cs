@@ -93,7 +93,7 @@ public class SkinnablePart : MonoBehaviour,ISkin, ISkinDataRetriever{
             return;
         foreach (var rend in targets) {
             // Renderers without a MeshFilter are skipped.
-            var target = (rend as Component).GetComponent<MeshFilter>();
+            var target = rend.GetComponent<MeshFilter>();
             if (target != null) {
                
                 target.mesh = GetMesh(index);

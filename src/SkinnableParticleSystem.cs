@@ -42,7 +42,7 @@ public class SkinnableParticleSystem : MonoBehaviour,ISkin,ISkinDataRetriever{
         foreach (var rend in targets) {
             // Assumes every particle system has a Renderer; a missing one throws on the materials
             // access.
-            var _render =(rend as Component).GetComponent<Renderer>();
+            var _render = rend.GetComponent<Renderer>();
             // GetValue throws when layer is past the materials array instead of returning null.
             if (_render.materials.GetValue(layer)!=null)
                 _render.materials[layer].SetTexture("_MainTex", GetTexture(index));
@@ -51,7 +51,7 @@ public class SkinnableParticleSystem : MonoBehaviour,ISkin,ISkinDataRetriever{
 
     public void RemoveTexture(int layer) {
         foreach (var rend in targets) {
-            var _render = (rend as Component).GetComponent<Renderer>();
+            var _render = rend.GetComponent<Renderer>();
             if (_render.materials.GetValue(layer) != null)
                 _render.materials[layer].SetTexture("_MainTex", null);
         }
@@ -62,7 +62,7 @@ public class SkinnableParticleSystem : MonoBehaviour,ISkin,ISkinDataRetriever{
     /// </summary>
     public void ClearTextures() {
         foreach (var rend in targets) {
-            var _render = (rend as Component).GetComponent<Renderer>();
+            var _render = rend.GetComponent<Renderer>();
             for (int i = 0; i < _render.materials.Length; i++)
                 _render.materials[i].SetTexture("_MainTex", null);
 
