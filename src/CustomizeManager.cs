@@ -38,7 +38,7 @@ public class CustomizeManager : MonoBehaviour
     private BundleMetaDataRetriever meta = new BundleMetaDataRetriever();
     private UnlockTableData tables       = new UnlockTableData();
     private int tileCount;
-    private bool VehicleIsLocked = true;
+    private bool VehicleIsUnlocked = true;
     private bool nextButtonActive;
     private bool previousButtonActive;
     private VehicleCategory vehicleType;
@@ -85,17 +85,13 @@ public class CustomizeManager : MonoBehaviour
         MessagePopUp.Announcement.text = "Repair Failed";
         MessagePopUp.SubText.text = "-Please finish watching the ad to Repair your Vehicle";
     }
-    /// <summary>
-    /// The flag holds the value later written to CustomizeButton.interactable, so "lock free" sets
-    /// it true and "lock" sets it false.
-    /// </summary>
     void OnVehicleLockFree()
     {
-        VehicleIsLocked = true;
+        VehicleIsUnlocked = true;
     } 
     void OnVehicleLock()
     {
-        VehicleIsLocked = false;
+        VehicleIsUnlocked = false;
     } 
     /// <summary>
     /// Handles a vehicle switch: loads its saved config by object name before ChangeVehicle,
@@ -183,7 +179,7 @@ public class CustomizeManager : MonoBehaviour
             data = null;
         }
         //Disable customize Vehicle until resume / new vehicle is unlocked
-        CustomizeButton.interactable = VehicleIsLocked;
+        CustomizeButton.interactable = VehicleIsUnlocked;
           
         LoadConfig();
     }
@@ -631,17 +627,17 @@ public class CustomizeManager : MonoBehaviour
     /// </summary>
     private bool SelectedPurchased()
     {
-       bool locked1 = true;
-       bool locked2 = true;
+       bool textureUnlocked = true;
+       bool colorUnlocked = true;
         if(LastSelectedTexture != null)
         {
-            locked1 = !LastSelectedTexture.lockGraphic.activeSelf;
+            textureUnlocked = !LastSelectedTexture.lockGraphic.activeSelf;
         }
         if(LastSelectedColor != null)
         {
-            locked2 = !LastSelectedColor.lockGraphic.activeSelf;
+            colorUnlocked = !LastSelectedColor.lockGraphic.activeSelf;
         }
-        return locked1 && locked2;
+        return textureUnlocked && colorUnlocked;
     }
 
     /// <summary>

@@ -361,12 +361,12 @@ public class ImageParticle : UnityEngine.MonoBehaviour
 	public float ScaleTo = 1.0f;
 	public void Begin(UnityEngine.Sprite s, ImageParticleCallBack OnComplete)
 	{
-		var Id = GetComponent<UnityEngine.UI.Image>();
-		Id.sprite = s;
+		var image = GetComponent<UnityEngine.UI.Image>();
+		image.sprite = s;
 		// Alpha starts at zero. The two Yoyo loops fade to Alpha and back over 2 * Speed, the same
 		// length as the move and scale tweens.
-		Id.color = new UnityEngine.Color(Id.color.r, Id.color.g, Id.color.b, 0);
-		Id.DOFade(Alpha, Speed).SetLoops(2, DG.Tweening.LoopType.Yoyo).OnComplete(() => OnComplete(this)).SetEase(DG.Tweening.Ease.Linear);
+		image.color = new UnityEngine.Color(image.color.r, image.color.g, image.color.b, 0);
+		image.DOFade(Alpha, Speed).SetLoops(2, DG.Tweening.LoopType.Yoyo).OnComplete(() => OnComplete(this)).SetEase(DG.Tweening.Ease.Linear);
 		UnityEngine.RectTransform rTransform = (UnityEngine.RectTransform)this.transform;
 		// Pooled particles still carry the scale from their last run, so it is reset before the
 		// new tween.
